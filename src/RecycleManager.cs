@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections.Generic;
+public class RecycleManager : MonoBehaviour {
+
+	private static RecycleManager _instance;
+	public static RecycleManager instance {
+		get {
+			return _instance;
+		}
+	}
+
+	void Start () {
+		_instance = this;
+	}
+
+	Dictionary<string, List<Recycler> > _pool = new Dictionary<string, List<Recycler>>();
+
+	/// <summary>
+	/// The bucket must already exist in the pool, otherwise this throws.
+	/// </summary>
+	internal void shelf_object(string bucket_id, Recycler handle)
+	{
+		_pool[bucket_id].Add (handle);
+	}
+
+	internal void destroy_shelved_object(string bucket_id, Recycler to_remove)
+	{
+	}
+
+	public bool allow_external_destruction  { get; set; }
+
+}
