@@ -79,7 +79,7 @@ public class FyberProvider : IAdProvider
         FyberCallback.RequestFail += OnRequestFail;
         FyberCallback.AdStarted += OnAdStarted;
         FyberCallback.AdFinished += OnAdFinished;
-        Settings fybInitRequest = Fyber.With("FYBER_APP_ID").Start();
+        FyberPlugin.Settings fybInitRequest = Fyber.With("FYBER_APP_ID").Start();
 
         CacheInterstitial(AdsProvider.LocationDefault);
         CacheVideo(AdsProvider.LocationDefault);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Datalist = System.Collections.Generic.Dictionary<string, object>;
 
 // The root component that controls overall map/level logic 
 // It instantiates and references most major components - 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Datalist = System.Collections.Generic.Dictionary<string, object>;
 
 public class LevelLogic : MonoBehaviour, PofyTools.ISubscribable
 {

@@ -1,4 +1,5 @@
 using System;
+using PofyTools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,1 @@
+public delegate void CostumeScrapsDelegate( PersistantData.CostumeData costumeData, int amount );

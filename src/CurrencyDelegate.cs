@@ -1,0 +1,1 @@
+public delegate void CurrencyDelegate( CurrencyType type, int amount );

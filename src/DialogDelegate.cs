@@ -1,0 +1,1 @@
+public delegate void DialogDelegate( string message, DialogView.Type type, VoidDelegate onConfirm );

@@ -1,0 +1,1 @@
+public delegate void FBShareDelegate( IRewardable rewardable, string title, string description, string imageURI );

@@ -1,0 +1,1 @@
+public delegate void Float2Delegate( float value, float ratio );

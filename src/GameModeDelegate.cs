@@ -1,0 +1,1 @@
+public delegate void GameModeDelegate( GameMode mode, GameModeCommand command );

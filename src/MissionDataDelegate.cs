@@ -1,0 +1,1 @@
+public delegate void MissionDataDelegate( PersistantData.MissionData data );

@@ -1,0 +1,5 @@
+public enum Movement
+{
+	Left,
+	Right
+}

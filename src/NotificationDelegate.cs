@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void NotificationDelegate( string message, Sprite icon, float progress = 0f );

@@ -1,0 +1,1 @@
+public delegate void PromotionItemDelegate( ShopItemDefinition definition, bool linkToShop );

@@ -1,0 +1,1 @@
+public delegate void RewardOfferDelegate( IRewardable rewardable, RewardOfferType type );

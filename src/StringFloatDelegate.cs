@@ -1,0 +1,1 @@
+public delegate void StringFloatDelegate( string key, float value );

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void UnitAtPositionDelegate( GameObject unit, Vector3 position );

@@ -1,0 +1,6 @@
+public enum XMLBindType
+{
+	single,
+	list,
+	datalist
+}
