@@ -223,6 +223,13 @@ public class AchievementsManager : IEventListener
 
     public void EventTriggered(EventManager.EType eventType, System.Object argument)
     {
+        switch (eventType)
+        {
+            case EventManager.EType.POWER_UNLOCKED: PowerUnlocked((string)argument); break;
+            case EventManager.EType.WEAPON_UNLOCKED: WeaponUnlocked((string)argument); break;
+            case EventManager.EType.WEAPON_MAXED: WeaponMaxed((string)argument); break;
+            case EventManager.EType.SCORE_SCREEN_APPEAR: ScoreScreenAppeared(); break;
+        }
     }
 
     void PowerUsed(string id)

@@ -120,6 +120,7 @@ public class Campaign
     public static void LoadLevel(LevelItemDescriptor levelToLoad)
     {
         _instance.currentLevel = levelToLoad;
+        PersistantData.Data.gameMode = levelToLoad.mode;
         // Throws if levelID is absent from Definitions.allLevels, so definitions must be loaded
         // first.
         _instance.currentLevelDescriptor = Definitions.allLevels[levelToLoad.levelID];

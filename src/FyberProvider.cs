@@ -75,6 +75,7 @@ public class FyberProvider : IAdProvider
         numberOfVideosDisplayed = 0;
         // Callbacks are attached before Fyber starts, and ads are requested only after Start.
         FyberCallback.NativeError += OnNativeExceptionReceivedFromSDK;
+        FyberCallback.AdAvailable += OnAdAvailable;
         FyberCallback.AdNotAvailable += OnAdNotAvailable;
         FyberCallback.RequestFail += OnRequestFail;
         FyberCallback.AdStarted += OnAdStarted;

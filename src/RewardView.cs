@@ -197,6 +197,7 @@ public class RewardView : Panel
 		allowDoubleUp = false;
 		GlobalEventManager.Events.requestDialog
 		("Playing Video...", DialogView.Type.Block, null);
+		AdsProvider.instance.ShowVideo (string.Empty);
 	}
 
 	void OnRewardVideoSuccess()

@@ -1,8 +1,7 @@
 // Stand-in for the Fyber ad SDK (FyberPlugin): after Fyber.With(appId).Start(), a request finds an ad of its
-// format as Fyber.ready says, else raises AdNotAvailable (a request before Start raises RequestFail). A found
-// ad would go to a listener for available ads, but the game attaches none, so it is only logged. Starting an
-// ad raises AdStarted, then AdFinished with Fyber.status and Fyber.message. Events run at once; NativeError
-// never fires (no native layer). Only what the game calls.
+// format as Fyber.ready says and raises AdAvailable with it, else raises AdNotAvailable (a request before Start
+// raises RequestFail). Starting an ad raises AdStarted, then AdFinished with Fyber.status and Fyber.message.
+// Events run at once; NativeError never fires (no native layer). Only what the game calls.
 using System;
 using UnityEngine;
 
@@ -50,19 +49,20 @@ namespace FyberPlugin
 	public static class FyberCallback
 	{
 		public static event Action<string> NativeError;
+		public static event Action<Ad> AdAvailable;
 		public static event Action<AdFormat> AdNotAvailable;
 		public static event Action<RequestError> RequestFail;
 		public static event Action<Ad> AdStarted;
 		public static event Action<AdResult> AdFinished;
 
-		internal static void Clear() { NativeError = null; AdNotAvailable = null; RequestFail = null; AdStarted = null; AdFinished = null; }
+		internal static void Clear() { NativeError = null; AdAvailable = null; AdNotAvailable = null; RequestFail = null; AdStarted = null; AdFinished = null; }
 		internal static void Request(AdFormat format)
 		{
 			if (!Fyber.started)
 			{
 				if (RequestFail != null) RequestFail(new RequestError("Fyber not started"));
 			}
-			else if (Fyber.ready) Debug.Log("Fyber: " + format + " available, no listener for available ads");
+			else if (Fyber.ready) { if (AdAvailable != null) AdAvailable(new Ad(format)); }
 			else if (AdNotAvailable != null) AdNotAvailable(format);
 		}
 		internal static void Play(Ad ad)

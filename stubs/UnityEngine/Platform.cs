@@ -23,6 +23,8 @@ namespace UnityEngine
 			Debug.Log("OpenURL: " + url);
 		}
 		public static void Quit() { Debug.Log("Application.Quit"); }
+		/// <summary>Nothing is drawn here, so the screenshot is only logged.</summary>
+		public static void CaptureScreenshot(string filename) { Debug.Log("CaptureScreenshot: " + filename); }
 	}
 
 	public static class Screen

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// The campaign map: choosing a location makes it the selected one, raises locationSelected and
+/// opens the location's view over the map until CloseView.
+/// </summary>
+public class CampaignController : MonoBehaviour {
+	static CampaignController _current;
+
+	public GameObject view;
+
+	/// <summary>True while a location's view is open on the loaded map.</summary>
+	public static bool IsViewShowing { get { return _current != null && _current.view.activeSelf; } }
+
+	void Awake() {
+		_current = this;
+	}
+
+	void Start() {
+		GlobalEventManager.Events.mapLoaded();
+	}
+
+	public void SelectLocation(string locationId) {
+		PersistantData.Data.selectedLocation = locationId;
+		GlobalEventManager.Events.locationSelected(locationId);
+		view.SetActive(true);
+	}
+
+	public void CloseView() {
+		view.SetActive(false);
+	}
+}

@@ -1,0 +1,7 @@
+public enum GameMode
+{
+	NORMAL,
+	HARD,
+	SURVIVAL,
+	ANY
+}

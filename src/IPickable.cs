@@ -1,0 +1,7 @@
+/// <summary>
+/// An entry of a weighted random pick; a higher weight is picked more often.
+/// </summary>
+public interface IPickable
+{
+	int weighted_probability { get; }
+}

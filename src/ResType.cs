@@ -1,0 +1,9 @@
+/// <summary>
+/// Kind of asset ResourceManager.get_resource loads; any takes whatever the path holds.
+/// </summary>
+public enum ResType
+{
+	any,
+	prefab,
+	text
+}

@@ -1,0 +1,9 @@
+public enum ShopCategory
+{
+	Weapons,
+	Powers,
+	Costumes,
+	Ammo,
+	Gold,
+	Gems
+}

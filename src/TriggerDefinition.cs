@@ -1,0 +1,6 @@
+/// <summary>
+/// Definition a level trigger can be given.
+/// </summary>
+public class TriggerDefinition : VampirevilleDefinition
+{
+}
