@@ -149,6 +149,7 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 	}
 
+	[Serializable]
 	public class AnimationState
 	{
 		public AnimationClip clip;
@@ -166,7 +167,7 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
-		float started = -1f;
+		float play_started = -1f;
 		AnimationState playing;
 
 		public AnimationState this[string name] { get { return states.TryGetValue(name, out AnimationState s) ? s : null; } }
@@ -185,7 +186,7 @@ namespace UnityEngine
 			AnimationState s = this[animation];
 			if (s == null) return false;
 			playing = s;
-			started = Time.time;
+			play_started = Time.time;
 			s.time = 0f;
 			s.enabled = true;
 			return true;
@@ -199,7 +200,7 @@ namespace UnityEngine
 				if (playing == null) return false;
 				WrapMode mode = playing.clip.wrapMode != WrapMode.Default ? playing.clip.wrapMode : wrapMode;
 				return mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever
-					|| (Time.time - started) * Math.Abs(playing.speed) < playing.clip.length;
+					|| (Time.time - play_started) * Math.Abs(playing.speed) < playing.clip.length;
 			}
 		}
 		public bool IsPlaying(string name) { return isPlaying && playing.name == name; }

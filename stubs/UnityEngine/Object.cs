@@ -395,6 +395,12 @@ namespace UnityEngine
 				for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map), i);
 				return copy;
 			}
+			if (value is IDictionary dictionary)
+			{
+				IDictionary copy = (IDictionary)Activator.CreateInstance(t);
+				foreach (DictionaryEntry e in dictionary) copy[e.Key] = CopyValue(e.Value, map);
+				return copy;
+			}
 			if (value is IList list && t.IsGenericType)
 			{
 				IList copy = (IList)Activator.CreateInstance(t);

@@ -148,6 +148,14 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+		static readonly HashSet<int> ignored = new HashSet<int>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			foreach (int key in new[] { layer1 * 32 + layer2, layer2 * 32 + layer1 })
+				if (ignore) ignored.Add(key); else ignored.Remove(key);
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored.Contains(layer1 * 32 + layer2); }
 
 		static IEnumerable<Collider> Colliders(int mask)
 		{
@@ -200,7 +208,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps(b))
+					if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && !GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) && a.Overlaps(b))
 						now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
 				}
 			foreach ((Collider a, Collider b) in now)

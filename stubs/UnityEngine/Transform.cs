@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform _parent;
+		internal Transform parent_field { get { return _parent; } set { _parent = value; } }
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
@@ -131,6 +132,9 @@ namespace UnityEngine
 
 		internal void Adopt(Transform old)
 		{
+			if (old.parent != null) old.parent.children[old.parent.children.IndexOf(old)] = this;
+			parent_field = old.parent;
+			foreach (Transform c in old.children) { children.Add(c); c.parent_field = this; }
 			localPosition = old.localPosition;
 			localRotation = old.localRotation;
 			localScale = old.localScale;

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Unity's part of the game: the objects its scenes and prefabs hold. A scene object is built the way Unity
+/// loads one: inactive, with its components added and their public fields wired to new child objects, then
+/// activated so Awake runs on a whole object.
+/// </summary>
+public static class Scenes
+{
+	public const int PLAYER_LAYER = 20, ENEMY_LAYER = 21, PICKUP_LAYER = 22, TRIGGER_LAYER = Trigger.LAYER_ID;
+
+	/// <summary>Bullet components by bullet id; other ids use the component of their kind.</summary>
+	static readonly Dictionary<string, Type> bullet_types = new Dictionary<string, Type>
+	{
+		{ "grenade", typeof(ExplosiveBullet) }
+	};
+
+	/// <summary>Points the engine at the game's data and the save folder, and registers prefabs and scenes.</summary>
+	public static void Setup(string savePath)
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(dir, "Assets", "Resources"))) dir = Path.GetDirectoryName(dir);
+		Resources.root = Path.Combine(dir, "Assets", "Resources");
+		Application.persistentDataPath = savePath;
+		Directory.CreateDirectory(savePath);
+		PlayerPrefs.Reload();
+
+		// The project's layer matrix: pickups and triggers meet only the player.
+		for (int layer = 0; layer < 32; layer++)
+			if (layer != PLAYER_LAYER)
+			{
+				Physics.IgnoreLayerCollision(PICKUP_LAYER, layer);
+				Physics.IgnoreLayerCollision(TRIGGER_LAYER, layer);
+			}
+
+		Definitions.make_sure_defs_are_loaded();
+		RegisterPrefabs();
+		SceneManager.Register("graveyard", BuildLevel);
+		SceneManager.Register("campaign", () => new GameObject("Campaign screen"));
+		SceneManager.Register("main_menu", () => new GameObject("Main menu"));
+	}
+
+	/// <summary>The objects of the game's first scene, which live across scene loads.</summary>
+	public static GameObject BuildPersistent()
+	{
+		GameObject game = new GameObject("Game");
+		game.SetActive(false);
+		game.AddComponent<GlobalEventManager>();
+		game.AddComponent<InAppPurchaser>();
+		game.AddComponent<AdsProvider>();
+		game.AddComponent<ShopController>();
+		game.AddComponent<RewardController>();
+		game.AddComponent<MissionController>();
+		game.SetActive(true);
+		Build<DialogView>("Dialog", game.transform);
+		Build<NotificationView>("Notification", game.transform);
+		// The reward panel listens while closed, as a panel that starts hidden in the scene does.
+		RewardView rewards = Build<RewardView>("Rewards", game.transform);
+		rewards.Subscribe();
+		rewards.Close();
+		return game;
+	}
+
+	/// <summary>Builds an object with the component, its fields wired, and activates it.</summary>
+	public static T Build<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		if (parent != null) go.transform.SetParent(parent, false);
+		T component = (T)Wire(go, typeof(T), 0);
+		go.SetActive(true);
+		return component;
+	}
+
+	/// <summary>Gives the object a RectTransform (these are UI objects) and the component, and each empty public
+	/// field of a component or object type a child of its own.</summary>
+	static Component Wire(GameObject go, Type type, int depth)
+	{
+		if (!(go.transform is RectTransform)) go.AddComponent<RectTransform>();
+		Component component = go.GetComponent(type) ?? go.AddComponent(type);
+		if (component is UnityEngine.UI.Selectable selectable)
+			selectable.targetGraphic = go.GetComponent<UnityEngine.UI.Image>() ?? go.AddComponent<UnityEngine.UI.Image>();
+		if (depth > 3) return component;
+		for (Type t = type; t != null && t.Assembly == typeof(Level).Assembly; t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (f.GetValue(component) != null || f.IsInitOnly) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(AnimationCurve)) f.SetValue(component, AnimationCurve.Linear(0f, 0f, 1f, 1f));
+				if (ft.IsArray) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+				if (ft == typeof(GameObject) || ft == typeof(Transform) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+				{
+					GameObject child = new GameObject(f.Name);
+					child.transform.SetParent(go.transform, false);
+					if (ft == typeof(GameObject)) f.SetValue(component, child);
+					else if (ft == typeof(Transform)) f.SetValue(component, child.transform);
+					else f.SetValue(component, Wire(child, ft, depth + 1));
+				}
+			}
+		return component;
+	}
+
+	static GameObject Body(string name, int layer, Vector3 size)
+	{
+		GameObject go = new GameObject(name);
+		go.layer = layer;
+		go.AddComponent<BoxCollider>().size = size;
+		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	static void RegisterPrefabs()
+	{
+		Resources.RegisterPrefab("HUD", () =>
+		{
+			HUDController hud = Build<HUDController>("HUD");
+			foreach (HUDCooldownButtonView button in hud.GetComponentsInChildren<HUDCooldownButtonView>(true))
+				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>();
+			foreach (Component screen in new Component[] { hud.storyReader, hud.objectiveScreen, hud.reviveScreen })
+				screen.gameObject.SetActive(false);
+			return hud.gameObject;
+		});
+		Resources.RegisterPrefab("PlayerController", () =>
+		{
+			GameObject player = Body("PlayerController", PLAYER_LAYER, new Vector3(1f, 20f, 300f));
+			player.AddComponent<PlayerController>();
+			foreach (string muzzle in new[] { "muzzle", "muzzle_top", "muzzle_bottom" })
+				new GameObject(muzzle).transform.SetParent(player.transform, false);
+			return player;
+		});
+		foreach (EnemyDefinition enemy in Definitions.all_enemies)
+			Resources.RegisterPrefab(enemy.prefab_id, () =>
+			{
+				GameObject body = Body(enemy.id, ENEMY_LAYER, new Vector3(1f, 4f, 300f));
+				body.AddComponent<Enemy>();
+				return body;
+			});
+		foreach (BulletDefinition bullet in Definitions.all_bullets)
+			Resources.RegisterPrefab("prefabs/bullets/" + bullet.id, () =>
+			{
+				Type type;
+				if (!bullet_types.TryGetValue(bullet.id, out type))
+					type = bullet is ImmediateBulletDefinition ? typeof(ImmediateBullet) : typeof(MaterialBullet);
+				GameObject go = new GameObject(bullet.id);
+				go.AddComponent(type);
+				return go;
+			});
+		GameObject gold = Resources.RegisterPrefab("prefabs/pickups/gold", () =>
+		{
+			GameObject pickup = Body("gold", PICKUP_LAYER, new Vector3(1f, 20f, 300f));
+			pickup.GetComponent<BoxCollider>().isTrigger = true;
+			SimplePickup simple = pickup.AddComponent<SimplePickup>();
+			simple._kind = Pickup.Kind.gold;
+			simple._amount = 3;
+			simple.lifespan = 10;
+			Animation anim = pickup.AddComponent<Animation>();
+			foreach (string clip in new[] { Pickup.SPAWN_ANIM, Pickup.ACTIVE_ANIM, Pickup.PICKED_ANIM })
+				anim.AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
+			return pickup;
+		});
+		Resources.RegisterPrefab("prefabs/drops/gold", () =>
+		{
+			GameObject go = new GameObject("gold drop");
+			go.AddComponent<Dispenser>().select_drops_from = new[] { gold };
+			return go;
+		});
+		Resources.RegisterPrefab("prefabs/trigger", () =>
+		{
+			GameObject go = new GameObject("trigger");
+			go.layer = TRIGGER_LAYER;
+			go.AddComponent<SphereCollider>().isTrigger = true;
+			go.AddComponent<Trigger>();
+			return go;
+		});
+	}
+
+	/// <summary>The level scene: camera rig, level with its tray, delimiters, signposts and start trigger.</summary>
+	public static void BuildLevel()
+	{
+		GameObject rig = new GameObject("Camera rig");
+		rig.SetActive(false);
+		rig.AddComponent<TestCamControl>();
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.transform.SetParent(rig.transform, false);
+		cam.transform.localPosition = new Vector3(0f, 5f, -10f);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<ScreenEffects>();
+		rig.SetActive(true);
+
+		GameObject go = new GameObject("Level");
+		go.SetActive(false);
+		Level level = go.AddComponent<Level>();
+		go.AddComponent<StreakManager>();
+		go.AddComponent<LevelLogic>();
+		level.action_tray = Child("ActionTray", go).transform;
+		level.left_delimiter = Body("left delimiter", 0, new Vector3(1f, 20f, 300f));
+		level.right_delimiter = Body("right delimiter", 0, new Vector3(1f, 20f, 300f));
+		level.left_signpost = Child("left signpost", go);
+		level.right_signpost = Child("right signpost", go);
+		GameObject start = Child("level start trigger", go);
+		start.layer = TRIGGER_LAYER;
+		start.AddComponent<SphereCollider>().isTrigger = true;
+		level.levelStartTrigger = start.transform;
+		go.SetActive(true);
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+}
