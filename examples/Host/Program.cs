@@ -30,7 +30,7 @@ public static class Program
 		GlobalEventManager.Events.missionCompleted += mission => missions++;
 
 		Campaign.LoadLevel(level);
-		int frame = 0;
+		int frame = 0, revives = 0;
 		for (; frame < maxFrames; frame++)
 		{
 			Input.Press(KeyCode.RightArrow);
@@ -38,7 +38,7 @@ public static class Program
 			Engine.Frame(1f / 30f);
 			spawned = Math.Max(spawned, killed + UnityEngine.Object.FindObjectsOfType<Enemy>().Length);
 			if (frame > 0 && SceneManager.GetActiveScene().name != "graveyard") break;
-			if (frame % 15 == 0) Tap();
+			if (frame % 15 == 0 && Scenes.Tap(revives == 0)) revives++;
 		}
 
 		PersistantData.LevelData result = data.levels[level.levelID];
@@ -51,20 +51,5 @@ public static class Program
 		Console.WriteLine("missions completed: " + missions + ", open: " + data.missions.Count);
 		Console.WriteLine("save file: " + Path.Combine(Application.persistentDataPath, "save.json"));
 		return 0;
-	}
-
-	static int revives;
-
-	/// <summary>Taps whatever screen is up: the story, the objective screen, the reward, and the revive offer,
-	/// taken once and declined after that.</summary>
-	static void Tap()
-	{
-		foreach (StoryReader story in UnityEngine.Object.FindObjectsOfType<StoryReader>()) story.Close();
-		foreach (ObjectiveScreenView screen in UnityEngine.Object.FindObjectsOfType<ObjectiveScreenView>())
-			screen.maskTrigger.Execute(EventTriggerType.PointerDown, new BaseEventData());
-		foreach (RewardView reward in UnityEngine.Object.FindObjectsOfType<RewardView>())
-			reward.buttonClose.Click();
-		foreach (ReviveScreenView revive in UnityEngine.Object.FindObjectsOfType<ReviveScreenView>())
-			(revives++ == 0 ? revive.buttonRevive : revive.buttonCancel).Click();
 	}
 }

@@ -210,6 +210,21 @@ public static class Scenes
 		go.SetActive(true);
 	}
 
+	/// <summary>Taps whatever screen is up, as a player would: closes the story, taps the objective screen,
+	/// claims the reward, and takes or declines the revive offer; true when there was a revive offer.</summary>
+	public static bool Tap(bool revive)
+	{
+		foreach (StoryReader story in UnityEngine.Object.FindObjectsOfType<StoryReader>()) story.Close();
+		foreach (ObjectiveScreenView screen in UnityEngine.Object.FindObjectsOfType<ObjectiveScreenView>())
+			screen.maskTrigger.Execute(UnityEngine.EventSystems.EventTriggerType.PointerDown, new UnityEngine.EventSystems.BaseEventData());
+		foreach (RewardView reward in UnityEngine.Object.FindObjectsOfType<RewardView>())
+			reward.buttonClose.Click();
+		ReviveScreenView[] offers = UnityEngine.Object.FindObjectsOfType<ReviveScreenView>();
+		foreach (ReviveScreenView screen in offers)
+			(revive ? screen.buttonRevive : screen.buttonCancel).Click();
+		return offers.Length > 0;
+	}
+
 	static GameObject Child(string name, GameObject parent)
 	{
 		GameObject go = new GameObject(name);
