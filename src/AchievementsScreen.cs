@@ -151,6 +151,8 @@ public class AchievementsScreen : MonoBehaviour
 					{
 						fingerId = int.MaxValue;
 						GameObject hit = ObjectFromTouchPos(touch.position);
+						if(hit != null && hit == hitObject && hit == exitButton)
+							Hide();
 					}
 				}
 			}
@@ -177,7 +179,8 @@ public class AchievementsScreen : MonoBehaviour
 	GameObject ObjectFromTouchPos(Vector2 toucpos)
 	{
 		Ray ray = myCamera.ScreenPointToRay(new Vector3(toucpos.x,toucpos.y,0));
-			return null;
+		RaycastHit hit;
+		return Physics.Raycast(ray, out hit) ? hit.collider.gameObject : null;
 	}
 
 	public void Show()

@@ -169,6 +169,17 @@ public static class Scenes
 			go.AddComponent<Dispenser>().select_drops_from = new[] { gold };
 			return go;
 		});
+		Resources.RegisterPrefab("achievements_screen", () =>
+		{
+			AchievementsScreen screen = Build<AchievementsScreen>("achievements_screen");
+			screen.myCamera.transform.localPosition = new Vector3(0f, 0f, -10f);
+			screen.exitButton.AddComponent<BoxCollider>();
+			List<AchievementPlate> plates = new List<AchievementPlate>();
+			foreach (System.Xml.XmlNode n in ResourceManager.get_xml_resource("definitions/achievements/achievements").GetElementsByTagName("achievement"))
+				plates.Add(Build<AchievementPlate>(n.Attributes["id"].Value, screen.list.transform));
+			screen.achievementsList = plates.ToArray();
+			return screen.gameObject;
+		});
 		Resources.RegisterPrefab("prefabs/trigger", () =>
 		{
 			GameObject go = new GameObject("trigger");

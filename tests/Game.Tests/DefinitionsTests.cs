@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class DefinitionsTests
@@ -26,5 +29,37 @@ public class DefinitionsTests
 		Assert.Null(Definitions.bullet("no_such_bullet"));
 		Assert.Null(Definitions.modifier("no_such_modifier"));
 		Assert.Null(Definitions.power("no_such_power"));
+	}
+
+	[Fact]
+	public void A_forced_reload_rebuilds_the_lists_and_drops_duplicate_ids_with_a_log()
+	{
+		World.Reset();
+		string root = Path.Combine(Application.persistentDataPath, "Resources"), defs = Path.Combine(root, "definitions");
+		foreach (string f in Directory.GetFiles(Resources.root, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(root, Path.GetRelativePath(Resources.root, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		foreach (string f in new[] { "enemies/coyote", "weapons/shotgun", "bullets/bolt", "fx/explosion" })
+			File.Copy(Path.Combine(defs, f + ".xml"), Path.Combine(defs, f + "_copy.xml"));
+		File.WriteAllText(Path.Combine(defs, "enemies/wolf.xml"), File.ReadAllText(Path.Combine(defs, "enemies/coyote.xml")).Replace("coyote", "wolf"));
+		Resources.root = root;
+
+		Definitions.make_sure_defs_are_loaded();
+		Assert.Null(Definitions.enemy("wolf"));
+
+		StringWriter log = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { Definitions.make_sure_defs_are_loaded(true); }
+		finally { Console.SetOut(console); }
+
+		Assert.NotNull(Definitions.enemy("wolf"));
+		Assert.Equal(new[] { 4, 3, 4, 1 }, new[] { Definitions.all_enemies.Count, Definitions.all_weapons.Count, Definitions.all_bullets.Count, Definitions.all_effects.Count });
+		Assert.Equal(4, log.ToString().Split("Error! Multiple").Length - 1);
+		foreach (string id in new[] { "coyote", "shotgun", "bolt", "explosion" })
+			Assert.Matches("same id\\W*" + id, log.ToString());
 	}
 }
