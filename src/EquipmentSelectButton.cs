@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the equipment selection cards: the card state follows the item's save data, and is
-/// refreshed on subscribe and whenever a subclass calls UpdateState.
+/// refreshed on subscribe, after every purchase and whenever a subclass calls UpdateState.
 /// </summary>
 public abstract class EquipmentSelectButton : PofyTools.ButtonView
 {
@@ -38,9 +38,24 @@ public abstract class EquipmentSelectButton : PofyTools.ButtonView
 	public override bool Subscribe()
 	{
 		if (base.Subscribe()) {
+			GlobalEventManager.Events.itemPurchased += OnItemPurchased;
 			UpdateState();
 			return true;
 		}
 		return false;
+	}
+
+	public override bool Unsubscribe()
+	{
+		if (base.Unsubscribe()) {
+			GlobalEventManager.Events.itemPurchased -= OnItemPurchased;
+			return true;
+		}
+		return false;
+	}
+
+	void OnItemPurchased(ShopItemDefinition item)
+	{
+		UpdateState();
 	}
 }

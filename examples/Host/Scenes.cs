@@ -41,7 +41,7 @@ public static class Scenes
 		Definitions.make_sure_defs_are_loaded();
 		RegisterPrefabs();
 		SceneManager.Register("graveyard", BuildLevel);
-		SceneManager.Register("campaign", () => new GameObject("Campaign screen"));
+		SceneManager.Register("campaign", () => Build<CampaignController>("Campaign screen").view.SetActive(false));
 		SceneManager.Register("main_menu", () => new GameObject("Main menu"));
 	}
 
@@ -85,6 +85,11 @@ public static class Scenes
 		Component component = go.GetComponent(type) ?? go.AddComponent(type);
 		if (component is UnityEngine.UI.Selectable selectable)
 			selectable.targetGraphic = go.GetComponent<UnityEngine.UI.Image>() ?? go.AddComponent<UnityEngine.UI.Image>();
+		// A shop card is itself the button that selects it (ShopCard.Awake takes the Button on its object); a
+		// scroll view scrolls a content object of its own.
+		if (component is ShopCard && go.GetComponent<UnityEngine.UI.Button>() == null) go.AddComponent<UnityEngine.UI.Button>();
+		if (component is UnityEngine.UI.ScrollRect scroll && scroll.content == null)
+			scroll.content = Child("Content", go).AddComponent<RectTransform>();
 		if (depth > 3) return component;
 		for (Type t = type; t != null && t.Assembly == typeof(Level).Assembly; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))

@@ -1,8 +1,8 @@
 // Stand-in for the Unity Purchasing billing service (UnityEngine.Purchasing): UnityPurchasing.Initialize
 // answers the listener's OnInitialized with a controller holding the products the builder was given. Every
 // purchase is answered unpaid (OnPurchaseFailed, PaymentDeclined); only a test that sets UnityPurchasing.paid
-// gets ProcessPurchase instead. The store knows no prices: localizedPriceString is empty. Answers come at once.
-// Only what the game calls.
+// gets ProcessPurchase instead. Prices are those of Unity's fake store: localizedPriceString "$0.01". Answers come
+// at once. Only what the game calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,7 +49,7 @@ namespace UnityEngine.Purchasing
 
 	public class ProductMetadata
 	{
-		public string localizedPriceString { get { return ""; } }
+		public string localizedPriceString { get { return "$0.01"; } }
 	}
 
 	public class Product
