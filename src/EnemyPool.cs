@@ -39,8 +39,8 @@ public class EnemyPool : MonoBehaviour {
 	private Dictionary<string, Queue<GameObject> > inactive_bucket = new Dictionary<string, Queue<GameObject>>();
 
 	/// <summary>
-	/// Reuses an inactive enemy when one is queued. The reused one is not moved to x; only new ones
-	/// are placed there.
+	/// Reuses an inactive enemy when one is queued, moved to x on the tray; otherwise a new one is
+	/// placed there.
 	/// </summary>
 	public GameObject instantiate_enemy(EnemyDefinition definition, float x)
 	{
@@ -49,6 +49,8 @@ public class EnemyPool : MonoBehaviour {
 		if(result == null){ //need to create one
 			result = spawn_new_enemy(definition, x);
 		}
+		else
+			result.AddToTray(x);
 
 		return result;
 	}

@@ -16,10 +16,12 @@ public class RecycleManager : MonoBehaviour {
 	Dictionary<string, List<Recycler> > _pool = new Dictionary<string, List<Recycler>>();
 
 	/// <summary>
-	/// The bucket must already exist in the pool, otherwise this throws.
+	/// The bucket is made on its first use.
 	/// </summary>
 	internal void shelf_object(string bucket_id, Recycler handle)
 	{
+		if(!_pool.ContainsKey(bucket_id))
+			_pool[bucket_id] = new List<Recycler>();
 		_pool[bucket_id].Add (handle);
 	}
 

@@ -53,13 +53,14 @@ public class TestCamControl : MonoBehaviour
 		}
 		
 		
-		// Once unlinked, following and drift stop for good. The computed position is never
-		// applied.
+		// Once unlinked, the rig holds the given x for good (height still follows) and drifts no
+		// more.
 		if(_unlinked)
 		{
 			var temp = tracked_object.transform.position + tracking_position;
 			
 			temp.x = _explicit_x;
+			transform.position = temp;
 			return;
 		}
 

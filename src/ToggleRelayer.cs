@@ -8,13 +8,13 @@ public class ToggleRelayer : MonoBehaviour {
 	public string call_this;
 
 	/// <summary>
-	/// Calls a fixed method name on the target, whatever call_this holds.
+	/// Calls the public method named by call_this on the target.
 	/// </summary>
 	public void execute(bool state)
 	{
 		if(target_object){
 			object[] param = {(state)};
-			target_object.GetType().GetMethod("notificationToggle").Invoke(target_object, param);
+			target_object.GetType().GetMethod(call_this).Invoke(target_object, param);
 		}
 	}
 }
