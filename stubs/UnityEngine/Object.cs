@@ -183,12 +183,11 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
+			// Not sent to inactive objects; disabled components still get it.
+			if (!activeInHierarchy) return;
 			bool received = false;
 			foreach (Component c in components.ToList())
-			{
-				if (c is Behaviour b && (!b.enabled || !activeInHierarchy)) continue;
 				received |= Engine.Call(c, methodName, value);
-			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
