@@ -121,6 +121,7 @@ public static class Scenes
 			HUDController hud = Build<HUDController>("HUD");
 			foreach (HUDCooldownButtonView button in hud.GetComponentsInChildren<HUDCooldownButtonView>(true))
 				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>();
+			Child("Text", hud.screenInfoPrefab.gameObject).AddComponent<UnityEngine.UI.Text>();
 			foreach (Component screen in new Component[] { hud.storyReader, hud.objectiveScreen, hud.reviveScreen })
 				screen.gameObject.SetActive(false);
 			return hud.gameObject;
