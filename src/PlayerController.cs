@@ -185,12 +185,13 @@ public class PlayerController : LevelObject, IPickupResolver
 	void OnWeaponAttackRequest()
 	{
 		Weapon weapon = currentWeapon;
+		// Held fire keeps the weapon firing, so it does not cool between shots.
+		weapon.is_firing = true;
 		if (currentHealth <= 0f || _fire_cooldown > 0f || _reload_left > 0f || weapon.overheated || weapon.current_ammo_count <= 0)
 			return;
 
 		string point = weapon.next_muzzle_point;
 		spawn_bullet(weapon.definition.id, weapon.bullet, point == null ? transform : transform.FindChild(point), this, ENEMY_MASK, weapon.level_def.damage, flipDirection);
-		weapon.is_firing = true;
 		weapon.on_fired_bullet();
 		weapon.fired_since_last_reload++;
 		weapon.current_ammo_count--;

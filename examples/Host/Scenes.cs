@@ -17,7 +17,7 @@ public static class Scenes
 	/// <summary>Bullet components by bullet id; other ids use the component of their kind.</summary>
 	static readonly Dictionary<string, Type> bullet_types = new Dictionary<string, Type>
 	{
-		{ "grenade", typeof(ExplosiveBullet) }
+		{ "grenade", typeof(ExplosiveBullet) }, { "cluster", typeof(BulletClusterSpawner) }, { "artillery", typeof(SemiGuidedBallisticBullet) }
 	};
 
 	/// <summary>Points the engine at the game's data and the save folder, and registers prefabs and scenes.</summary>
@@ -147,7 +147,13 @@ public static class Scenes
 				if (!bullet_types.TryGetValue(bullet.id, out type))
 					type = bullet is ImmediateBulletDefinition ? typeof(ImmediateBullet) : typeof(MaterialBullet);
 				GameObject go = new GameObject(bullet.id);
-				go.AddComponent(type);
+				Component shot = go.AddComponent(type);
+				// The prefabs' settings: material shots hit what they pass, shards fall into chunks, grenades blow
+				// up around them, a cluster bursts into shards, artillery marks its target.
+				if (shot is MaterialBullet material) { material.collides_with_enemies = true; material.become_projectile_on_bounce = bullet.id == "shard"; }
+				if (shot is ExplosiveBullet grenade) { grenade.detonation_radius = 10; grenade.explosion_effect = "explosion"; }
+				if (shot is BulletClusterSpawner cluster) { cluster.shard_id = "shard"; cluster.shards_to_spawn_min = 2; cluster.shards_to_spawn_max = 3; }
+				if (shot is SemiGuidedBallisticBullet artillery) { artillery.indicator_prefab = new GameObject("indicator"); artillery.effect_id = "explosion"; }
 				return go;
 			});
 		GameObject gold = Resources.RegisterPrefab("prefabs/pickups/gold", () =>
