@@ -57,7 +57,7 @@ public class DefinitionsTests
 		finally { Console.SetOut(console); }
 
 		Assert.NotNull(Definitions.enemy("wolf"));
-		Assert.Equal(new[] { 4, 3, 4, 1 }, new[] { Definitions.all_enemies.Count, Definitions.all_weapons.Count, Definitions.all_bullets.Count, Definitions.all_effects.Count });
+		Assert.Equal(new[] { 4, 3, 6, 1 }, new[] { Definitions.all_enemies.Count, Definitions.all_weapons.Count, Definitions.all_bullets.Count, Definitions.all_effects.Count });
 		Assert.Equal(4, log.ToString().Split("Error! Multiple").Length - 1);
 		foreach (string id in new[] { "coyote", "shotgun", "bolt", "explosion" })
 			Assert.Matches("same id\\W*" + id, log.ToString());
