@@ -25,7 +25,8 @@ public class Enemy : LevelObject
 	}
 
 	/// <summary>
-	/// Also readies an enemy taken back from the pool. A boss holds the level's end while it lives.
+	/// Also readies an enemy taken back from the pool; it adds to the level's danger level while it is
+	/// out. A boss holds the level's end while it lives.
 	/// </summary>
 	public void inherit_definition(EnemyDefinition def)
 	{
@@ -33,6 +34,7 @@ public class Enemy : LevelObject
 		maxHealth = currentHealth = def.health;
 		died = false;
 		gameObject.SetActive(true);
+		Level.current.danger_level += def.danger_level;
 		if (def.boss)
 			Level.current.bossOnDeck = true;
 	}
@@ -132,6 +134,7 @@ public class Enemy : LevelObject
 	{
 		_attached = false;
 		status.DetachAll();
+		Level.current.danger_level -= definition.danger_level;
 		if (definition.boss)
 			Level.current.bossOnDeck = false;
 

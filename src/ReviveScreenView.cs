@@ -161,7 +161,8 @@ public class ReviveScreenView : Panel{
 	private void OnCurrencyChanged (CurrencyType type, int amount){
 		if (type == CurrencyType.Hard) {
 			// Only gem (hard currency) changes rebuild the offer, so the price label follows the
-			// balance.
+			// balance. Setup needs the states, which may not be built while the screen was never opened.
+			Initialize ();
 			Setup ();
 		}
 	}

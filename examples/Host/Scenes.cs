@@ -120,7 +120,7 @@ public static class Scenes
 		{
 			HUDController hud = Build<HUDController>("HUD");
 			foreach (HUDCooldownButtonView button in hud.GetComponentsInChildren<HUDCooldownButtonView>(true))
-				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>();
+				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>().fillAmount = 0f;
 			foreach (Component screen in new Component[] { hud.storyReader, hud.objectiveScreen, hud.reviveScreen })
 				screen.gameObject.SetActive(false);
 			return hud.gameObject;

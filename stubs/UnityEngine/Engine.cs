@@ -59,12 +59,16 @@ namespace UnityEngine
 
 			RunStarts();
 			fixed_accumulator += Time.deltaTime;
+			// Inside fixed steps deltaTime is the fixed step, as Unity documents.
+			float frame_delta = Time.deltaTime;
+			Time.deltaTime = Time.fixedDeltaTime;
 			while (fixed_accumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
 			{
 				fixed_accumulator -= Time.fixedDeltaTime;
 				foreach (Behaviour b in Live()) Call(b, "FixedUpdate");
 				Physics.Step();
 			}
+			Time.deltaTime = frame_delta;
 			RunStarts();
 			foreach (Behaviour b in Live()) Call(b, "Update");
 			foreach (MonoBehaviour m in Live().OfType<MonoBehaviour>()) RunInvokes(m);
