@@ -125,7 +125,7 @@ public static class Scenes
 		{
 			HUDController hud = Build<HUDController>("HUD");
 			foreach (HUDCooldownButtonView button in hud.GetComponentsInChildren<HUDCooldownButtonView>(true))
-				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>();
+				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>().fillAmount = 0f;
 			Child("Text", hud.screenInfoPrefab.gameObject).AddComponent<UnityEngine.UI.Text>();
 			foreach (Component screen in new Component[] { hud.storyReader, hud.objectiveScreen, hud.reviveScreen })
 				screen.gameObject.SetActive(false);
