@@ -95,38 +95,13 @@ public class MissionController : MonoBehaviour
             }
         }
 
-        // Handlers are hooked only for types tracked at start, so types first added later get no
-        // progress until the next start.
-        if (missionTypeToMissionsToTrack[MissionDefinition.Type.KILL_ENEMY].Count > 0)
-        {
-            GlobalEventManager.Events.enemyKilled += OnEnemyKilled;
-        }
-        
-        if (missionTypeToMissionsToTrack[MissionDefinition.Type.KILL_ANY_BOSS].Count > 0)
-        {
-            GlobalEventManager.Events.enemyKilled += OnBossKilled;
-        }
-
-        if (missionTypeToMissionsToTrack[MissionDefinition.Type.USE_POWER].Count > 0)
-        {
-            GlobalEventManager.Events.powerUsed += OnPowerUsed;
-        }
-
-        if (missionTypeToMissionsToTrack[MissionDefinition.Type.SPEND_GOLD].Count > 0 ||
-            missionTypeToMissionsToTrack[MissionDefinition.Type.EARN_GOLD].Count > 0)
-        {
-            GlobalEventManager.Events.currencyChanged += OnCurrencyChanged;
-        }
-
-        if (missionTypeToMissionsToTrack[MissionDefinition.Type.COMPLETE_LEVEL].Count > 0)
-        {
-            GlobalEventManager.Events.levelCompleted += OnLevelCompleted;
-        }
-
-        if (missionTypeToMissionsToTrack[MissionDefinition.Type.COLLECT_COSTUME_SCRAPS].Count > 0)
-        {
-            GlobalEventManager.Events.costumeScrapsGained += OnCostumeScrapsGained;
-        }
+        // Every handler is hooked, so missions of any type drawn later progress too.
+        GlobalEventManager.Events.enemyKilled += OnEnemyKilled;
+        GlobalEventManager.Events.enemyKilled += OnBossKilled;
+        GlobalEventManager.Events.powerUsed += OnPowerUsed;
+        GlobalEventManager.Events.currencyChanged += OnCurrencyChanged;
+        GlobalEventManager.Events.levelCompleted += OnLevelCompleted;
+        GlobalEventManager.Events.costumeScrapsGained += OnCostumeScrapsGained;
 
         // Moves ready-to-collect missions to the front. This comparer treats two ready missions
         // inconsistently, so the order among them is unspecified.
@@ -255,6 +230,7 @@ public class MissionController : MonoBehaviour
         justCompletedMissions.Clear();
         completedMissions.Clear();
         allMissions.Clear();
+        foreach (var tracked in missionTypeToMissionsToTrack.Values) tracked.Clear();
         PersistantData.Data.missions.Clear();
         PersistantData.Data.Save();
         GlobalEventManager.Events.missionRemoved(null);

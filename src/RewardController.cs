@@ -136,10 +136,10 @@ public class RewardController : MonoBehaviour, PofyTools.ISubscribable, IRewarda
 	public LevelReward SelectReward(List<LevelReward> _currentList)
 	{
 		int size = _currentList.Count;
-		// Starting at -1 makes allChance the sum minus one. For chances 50, 30, 20: allChance 99,
-		// target 1..98 (Range's int max is exclusive), running sums 50, 80, 100 pick the first for
-		// 1..50, the second for 51..80, the third for 81..98.
-		int allChance = -1;
+		// For chances 50, 30, 20: allChance 100, target 1..100 (Range's int max is exclusive),
+		// running sums 50, 80, 100 pick the first for 1..50, the second for 51..80, the third for
+		// 81..100.
+		int allChance = 0;
 		for (int i = size -1; i >= 0 ; i--) {
 			if (_currentList[i].rewardType == LevelReward.Type.AMMO)
 			{
@@ -163,8 +163,8 @@ public class RewardController : MonoBehaviour, PofyTools.ISubscribable, IRewarda
 		);
 
 		int rando = 0;
-		int targetRando = UnityEngine.Random.Range (1, allChance);
-		for (int i = 0; i < size; i++) {
+		int targetRando = UnityEngine.Random.Range (1, allChance + 1);
+		for (int i = 0; i < _currentList.Count; i++) {
 			rando += _currentList [i].percentChance;
 			if (rando >= targetRando) {
 				return _currentList [i];
@@ -229,9 +229,9 @@ public class RewardController : MonoBehaviour, PofyTools.ISubscribable, IRewarda
 	}
 
 	/// <summary>
-	/// Requires Rewards to exist. The streak rises by one per new day, resets to 1 when two or more
-	/// whole days have passed, and is capped at 7. Example: last check Monday 23:00, now Wednesday
-	/// 01:00 is 26 hours, Days 1, so the streak goes up.
+	/// Requires Rewards to exist. The streak rises by one on the next calendar day, resets to 1 when
+	/// a day or more was skipped, and is capped at 7. Example: last check Monday 23:00, now Wednesday
+	/// 01:00 skips Tuesday, so the streak resets.
 	/// </summary>
 	public static int ResolveSpinCount() {
 		var when = PlayerPrefs.GetString("when", string.Empty);
@@ -248,10 +248,10 @@ public class RewardController : MonoBehaviour, PofyTools.ISubscribable, IRewarda
 		} else {
 			var lastTime = double.Parse(when);
 			var date = System.DateTime.FromOADate(lastTime);
-			var elapsed = Rewards._now - date;
-			// Only the day-of-month is compared. A matching day returns 0 and leaves the saved
-			// streak unchanged.
-			if (Rewards._now.Day != date.Day) {
+			var elapsed = Rewards._now.Date - date.Date;
+			// Calendar days are compared. The same day returns 0 and leaves the saved streak
+			// unchanged.
+			if (elapsed.Days != 0) {
 				if (elapsed.Days > 1) {
 					Rewards._spinCount = 1;
 				} else {

@@ -1,7 +1,7 @@
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Scene changes: the main screen is "main_menu", the campaign screen "campaign". A scene loads at
+/// Scene changes: the main screen is "main_menu", the campaign screen "campaign_screen". A scene loads at
 /// the end of the frame, and what is not kept across loads goes with the old one.
 /// </summary>
 public static class Transitioner
@@ -18,6 +18,6 @@ public static class Transitioner
 
 	public static void load_campaign_screen()
 	{
-		load_scene("campaign");
+		load_scene("campaign_screen");
 	}
 }

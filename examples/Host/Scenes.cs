@@ -41,7 +41,7 @@ public static class Scenes
 		Definitions.make_sure_defs_are_loaded();
 		RegisterPrefabs();
 		SceneManager.Register("graveyard", BuildLevel);
-		SceneManager.Register("campaign", () => new GameObject("Campaign screen"));
+		SceneManager.Register("campaign_screen", () => new GameObject("Campaign screen"));
 		SceneManager.Register("main_menu", () => new GameObject("Main menu"));
 	}
 
@@ -85,6 +85,8 @@ public static class Scenes
 		Component component = go.GetComponent(type) ?? go.AddComponent(type);
 		if (component is UnityEngine.UI.Selectable selectable)
 			selectable.targetGraphic = go.GetComponent<UnityEngine.UI.Image>() ?? go.AddComponent<UnityEngine.UI.Image>();
+		if (component is UnityEngine.UI.ScrollRect scroll && scroll.content == null)
+			scroll.content = (RectTransform)Wire(Child("content", go), typeof(RectTransform), depth + 1);
 		if (depth > 3) return component;
 		for (Type t = type; t != null && t.Assembly == typeof(Level).Assembly; t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
