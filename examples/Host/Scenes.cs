@@ -41,7 +41,7 @@ public static class Scenes
 		Definitions.make_sure_defs_are_loaded();
 		RegisterPrefabs();
 		SceneManager.Register("graveyard", BuildLevel);
-		SceneManager.Register("campaign", () => Build<CampaignController>("Campaign screen").view.SetActive(false));
+		SceneManager.Register("campaign_screen", () => Build<CampaignController>("Campaign screen").view.SetActive(false));
 		SceneManager.Register("main_menu", () => new GameObject("Main menu"));
 	}
 
