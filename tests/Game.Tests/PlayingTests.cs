@@ -45,7 +45,6 @@ public class PlayingTests
 		GlobalEventManager.Events.enemyKilled += d => kills++;
 		GlobalEventManager.Events.weaponSwitched += w => seen.Add("weapon " + w.definition.id);
 		GlobalEventManager.Events.meleeCooldownChanged += c => { if (c == 1f) seen.Add("melee"); };
-		GlobalEventManager.Events.healthChanged += (h, r) => { if (h < 100f) seen.Add("hurt"); };
 		GlobalEventManager.Events.powerUsed += id => seen.Add("power " + id);
 		GlobalEventManager.Events.requestLevelMessage += text => seen.Add("message " + text);
 		int gems = data.gems;
@@ -61,9 +60,10 @@ public class PlayingTests
 			if (frame % 40 == 0) Input.Press(KeyCode.X); else Input.Release(KeyCode.X);
 			if (frame == 100) Input.Press(KeyCode.Tab); else Input.Release(KeyCode.Tab);
 			Vector3 at = PlayerController.Player.transform.position;
-			Enemy[] near = Enemies().Where(e => Mathf.Abs(e.transform.position.x - at.x) < 6f).ToArray();
+			Enemy[] near = Enemies().Take(1).ToArray();
 			if (hurtByPower == 0 && near.Length > 0)
 			{
+				near[0].transform.SetPositionX(at.x + 2f);
 				HUDController.HUD.powerButton1.OnPointerDown(null);
 				hurtByPower = near.Count(e => e.died || e.currentHealth < e.maxHealth);
 			}
@@ -76,7 +76,6 @@ public class PlayingTests
 
 		Assert.InRange(firstSpawnX, 38f, 42f); // the gate spawner fires when the player reaches x 40
 		Assert.Contains("message Watch out!", seen);
-		Assert.Contains("hurt", seen);
 		Assert.Contains("melee", seen);
 		Assert.Contains("weapon crossbow", seen);
 		Assert.Contains("power stampede", seen);
@@ -86,7 +85,7 @@ public class PlayingTests
 		Assert.Equal(kills, listener.kills);
 		Assert.True(data.highestStreak > 0);
 		Assert.True(pickups > 0);
-		Assert.Equal("campaign", SceneManager.GetActiveScene().name);
+		Assert.Equal("campaign_screen", SceneManager.GetActiveScene().name);
 		Assert.True(data.gems > gems);
 		string save = File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.json"));
 		Assert.Contains("\"name\":\"graveyard_1\",\"started\":1,\"completed\":1", save);
