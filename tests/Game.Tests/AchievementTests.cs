@@ -7,15 +7,6 @@ using Xunit;
 
 public class AchievementTests
 {
-	/// <summary>Achievements as a fresh start of the game has them: no manager, no listeners, nothing posted.</summary>
-	static void Reset()
-	{
-		typeof(AchievementsManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		((IDictionary)typeof(EventManager).GetField("_listeners", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-		GameCenterPlatform.reported.Clear();
-		Application.isEditor = false;
-	}
-
 	static string[] Popups()
 	{
 		return Object.FindObjectsOfType<GameObject>().Where(g => g.name.StartsWith("ach_")).Select(g => g.name.Replace("(Clone)", "")).ToArray();
@@ -35,7 +26,6 @@ public class AchievementTests
 	[Fact]
 	public void Buying_a_power_and_using_it_on_the_train_level_unlock_achievements_posted_to_game_center()
 	{
-		Reset();
 		World.StartLevel("graveyard_train");
 		PersistantData.Data.gold = 1000;
 		Buy("unlock_stampede");
@@ -50,7 +40,6 @@ public class AchievementTests
 	[Fact]
 	public void Pop_ups_show_one_at_a_time_in_unlock_order_and_the_score_screen_clears_them()
 	{
-		Reset();
 		World.Start();
 		AchievementsManager.Init();
 		PersistantData.Data.gold = 5000;
@@ -86,7 +75,6 @@ public class AchievementTests
 	[Fact]
 	public void The_screen_shows_saved_progress_on_its_plates_shares_the_asked_one_and_hides_on_exit()
 	{
-		Reset();
 		World.Start();
 		PersistantData.Data.achievements["ach_stampede_unlock"] = 1;
 		PersistantData.Data.achievements["ach_cows_train"] = 2;

@@ -9,15 +9,6 @@ using Xunit;
 
 public class AdsTests
 {
-	/// <summary>Fresh ad SDKs (every ad ready or none) and billing; the stand-ins keep state across games.</summary>
-	public static void FreshSdks(bool ready)
-	{
-		Advertisement.Reset(); Chartboost.Reset(); Vungle.Reset(); Fyber.Reset(); Supersonic.Reset();
-		Advertisement.ready = Chartboost.ready = Vungle.ready = Fyber.ready = Supersonic.ready = ready;
-		UnityPurchasing.paid = false;
-		typeof(InAppPurchaser).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-	}
-
 	static IAdProvider Provider(int index)
 	{
 		return ((List<IAdProvider>)typeof(AdsProvider).GetField("_providers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AdsProvider.instance))[index];
@@ -32,7 +23,6 @@ public class AdsTests
 	[Fact]
 	public void A_death_offers_a_video_that_revives_and_the_map_shows_the_scheduled_interstitial()
 	{
-		FreshSdks(true);
 		World.StartLevel("graveyard_1");
 		ReviveScreenView screen = HUDController.HUD.reviveScreen;
 		Die();
@@ -61,7 +51,7 @@ public class AdsTests
 	[InlineData(4, false)]
 	public void Each_provider_shows_its_videos_up_to_its_cap_and_hands_on_the_outcome(int index, bool reportsFailure)
 	{
-		FreshSdks(false);
+		World.Reset(false);
 		switch (index)
 		{
 			case 0: Advertisement.ready = true; break;
@@ -70,7 +60,8 @@ public class AdsTests
 			case 3: Fyber.ready = true; break;
 			case 4: Supersonic.ready = true; break;
 		}
-		World.Start();
+		Scenes.BuildPersistent();
+		World.Run(1);
 		AdsProvider ads = AdsProvider.instance;
 		int rewarded = 0, failed = 0;
 		ads.onVideoRewarded += () => rewarded++;
@@ -98,8 +89,7 @@ public class AdsTests
 	[Fact]
 	public void Without_a_video_the_revive_costs_gems_and_the_screen_switches_when_a_video_is_ready()
 	{
-		FreshSdks(false);
-		World.StartLevel("graveyard_1");
+		World.StartLevel("graveyard_1", false);
 		ReviveScreenView screen = HUDController.HUD.reviveScreen;
 		List<string> offers = new List<string>();
 		GlobalEventManager.Events.requestPromotion += (item, link) => offers.Add(item.id);

@@ -5,13 +5,6 @@ public class PickupStreakTests
 {
 	static void Hold(KeyCode key, bool down) { if (down) Input.Press(key); else Input.Release(key); }
 
-	/// <summary>A level start registers the achievements' listeners once per run; a fresh game needs them anew.</summary>
-	static Level Start(string levelId)
-	{
-		typeof(AchievementsManager).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-		return World.StartLevel(levelId);
-	}
-
 	/// <summary>Runs one frame holding right (or steering to x), firing every other frame.</summary>
 	static void Play(int frame, float? x = null)
 	{
@@ -61,7 +54,7 @@ public class PickupStreakTests
 	[Fact]
 	public void A_survival_level_records_its_time_and_score()
 	{
-		Level level = Start("graveyard_survival");
+		Level level = World.StartLevel("graveyard_survival");
 		int score = 0;
 		GlobalEventManager.Events.enemyKilled += d => score += d.score_points;
 		for (int f = 0; f < 30 * 60 && (score == 0 || level.levelTimer < 6f); f++) Play(f);

@@ -16,7 +16,6 @@ public class ShopTests : IEventListener
 
 	PromotionView Shop()
 	{
-		AdsTests.FreshSdks(true);
 		World.Start();
 		for (var type = EventManager.EType.POWER_UNLOCKED; type <= EventManager.EType.WEAPON_MAXED; type++) EventManager.RegisterListener(this, type);
 		PromotionView view = Scenes.Build<PromotionView>("Promotions");

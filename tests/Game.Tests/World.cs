@@ -1,7 +1,13 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
+using ChartboostSDK;
+using FyberPlugin;
 using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using UnityEngine.SocialPlatforms.GameCenter;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -14,27 +20,37 @@ public static class World
 {
 	public const float FRAME = 1f / 30f;
 
-	public static void Reset()
+	/// <summary>A fresh start of the game: no world, no profile, no achievements manager or listeners, nothing
+	/// posted, fresh ad SDKs (every ad ready, or none) and billing.</summary>
+	public static void Reset(bool adsReady = true)
 	{
 		Engine.Reset();
 		typeof(PersistantData).GetField("_data", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		typeof(AchievementsManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		((IDictionary)typeof(EventManager).GetField("_listeners", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		GameCenterPlatform.reported.Clear();
+		Application.isEditor = false;
+		Advertisement.Reset(); Chartboost.Reset(); Vungle.Reset(); Fyber.Reset(); Supersonic.Reset();
+		Advertisement.ready = Chartboost.ready = Vungle.ready = Fyber.ready = Supersonic.ready = adsReady;
+		UnityPurchasing.paid = false;
+		typeof(InAppPurchaser).GetField("m_StoreController", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 		Scenes.Setup(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		Definitions.make_sure_defs_are_loaded(true);
 	}
 
 	/// <summary>A fresh game with its persistent objects, one frame run.</summary>
-	public static GameObject Start()
+	public static GameObject Start(bool adsReady = true)
 	{
-		Reset();
+		Reset(adsReady);
 		GameObject game = Scenes.BuildPersistent();
 		Engine.Frame(FRAME);
 		return game;
 	}
 
 	/// <summary>Starts the level through Campaign and taps through the start screens.</summary>
-	public static Level StartLevel(string levelId)
+	public static Level StartLevel(string levelId, bool adsReady = true)
 	{
-		Start();
+		Start(adsReady);
 		Campaign.LoadLevel(Campaign.instance.levels.Find(l => l.levelID == levelId));
 		Run(2);
 		Scenes.Tap(false);
