@@ -18,6 +18,8 @@ public class CampaignController : MonoBehaviour {
 
 	void Start() {
 		GlobalEventManager.Events.mapLoaded();
+		// A retry (Level.restart) comes back through the map, which loads the level again.
+		if (Level.do_restart) Campaign.LoadLevel(Campaign.instance.currentLevel);
 	}
 
 	public void SelectLocation(string locationId) {

@@ -41,8 +41,8 @@ public static class Scenes
 		Definitions.make_sure_defs_are_loaded();
 		RegisterPrefabs();
 		SceneManager.Register("graveyard", BuildLevel);
-		SceneManager.Register("campaign", () => new GameObject("Campaign screen"));
-		SceneManager.Register("main_menu", () => new GameObject("Main menu"));
+		SceneManager.Register("campaign", BuildCampaign);
+		SceneManager.Register("main_menu", BuildMainMenu);
 	}
 
 	/// <summary>The objects of the game's first scene, which live across scene loads.</summary>
@@ -119,8 +119,13 @@ public static class Scenes
 		Resources.RegisterPrefab("HUD", () =>
 		{
 			HUDController hud = Build<HUDController>("HUD");
+			// The kick button is the melee button; the paws show only while a raccoon clings on.
+			UnityEngine.Object.DestroyImmediate(hud.kickCooldown.gameObject);
+			hud.kickCooldown = Build<MeleeButtonView>("kickCooldown", hud.transform);
+			hud.pawContainer.SetActive(false);
 			foreach (HUDCooldownButtonView button in hud.GetComponentsInChildren<HUDCooldownButtonView>(true))
-				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>();
+				Child("Cooldown", button.visualImage.gameObject).AddComponent<UnityEngine.UI.Image>().fillAmount = 0f;
+			Child("Text", hud.screenInfoPrefab.gameObject).AddComponent<UnityEngine.UI.Text>();
 			foreach (Component screen in new Component[] { hud.storyReader, hud.objectiveScreen, hud.reviveScreen })
 				screen.gameObject.SetActive(false);
 			return hud.gameObject;
@@ -208,6 +213,46 @@ public static class Scenes
 		start.AddComponent<SphereCollider>().isTrigger = true;
 		level.levelStartTrigger = start.transform;
 		go.SetActive(true);
+	}
+
+	/// <summary>The map: the gold counter, the map's scroll rect, and the view a chosen location opens with its
+	/// icon and name.</summary>
+	public static void BuildCampaign()
+	{
+		CampaignController map = Build<CampaignController>("Campaign screen");
+		Build<GoldDisplay>("Gold", map.transform);
+		Build<MapScrollRect>("Map", map.transform);
+		map.view.SetActive(false);
+		Build<LocationIconView>("Location icon", map.view.transform);
+		Build<LocationLabelView>("Location name", map.view.transform);
+	}
+
+	/// <summary>The main menu: its intro with the bats, and the credits panel (hidden until opened) whose
+	/// buttons close it and open the studio's pages.</summary>
+	public static void BuildMainMenu()
+	{
+		GameObject menu = new GameObject("Main menu");
+		menu.SetActive(false);
+		MainMenuIntro intro = Build<MainMenuIntro>("Intro", menu.transform);
+		Clips(intro.gameObject.AddComponent<Animation>(), "intro", "play");
+		Clips(intro.batz1, "Take 001");
+		Clips(intro.batz2, "Take 001");
+		CreditsView credits = Build<CreditsView>("Credits", menu.transform);
+		credits.gameObject.AddComponent<CanvasGroup>();
+		credits.gameObject.SetActive(false);
+		UnityEngine.Events.UnityAction[] actions = { credits.Close, credits.GoToTwitter, credits.GoToFacebook, credits.GoToNorviNor };
+		HUDButtonView[] buttons = { credits.buttonBack, credits.buttonTwitter, credits.buttonFacebook, credits.buttonNorviNor };
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			UnityEngine.Events.UnityAction action = actions[i];
+			PofyTools.Extensions.AddEventTriggerListener(buttons[i].GetComponent<UnityEngine.EventSystems.EventTrigger>(), UnityEngine.EventSystems.EventTriggerType.PointerDown, data => action());
+		}
+		menu.SetActive(true);
+	}
+
+	static void Clips(Animation animation, params string[] names)
+	{
+		foreach (string name in names) animation.AddClip(new AnimationClip { name = name, length = 1f }, name);
 	}
 
 	/// <summary>Taps whatever screen is up, as a player would: closes the story, taps the objective screen,

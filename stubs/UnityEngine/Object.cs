@@ -186,7 +186,8 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in components.ToList())
 			{
-				if (c is Behaviour b && (!b.enabled || !activeInHierarchy)) continue;
+				// Disabled behaviours get messages too, as in Unity; inactive objects do not.
+				if (c is Behaviour && !activeInHierarchy) continue;
 				received |= Engine.Call(c, methodName, value);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
