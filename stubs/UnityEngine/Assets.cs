@@ -10,12 +10,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
 	public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
 	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -24,8 +19,6 @@ namespace UnityEngine
 		public readonly Type[] types;
 		public RequireComponent(params Type[] types) { this.types = types; }
 	}
-	public class ExecuteInEditMode : Attribute { }
-	public class DisallowMultipleComponent : Attribute { }
 
 	public class TextAsset : Object
 	{
@@ -83,7 +76,6 @@ namespace UnityEngine
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 		public Material sharedMaterial = new Material((Shader)null);
 		bool instanced;
-		public int sortingOrder;
 		// Reading material makes the renderer's own copy, as in Unity.
 		public Material material
 		{
@@ -94,26 +86,21 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; instanced = true; }
 		}
-		public bool isVisible { get { return _enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class MeshFilter : Component { }
 
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
 		public int fontSize;
-		public float characterSize = 1f;
 	}
 
-	public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f, fieldOfView = 60f;
-		public Color backgroundColor = Color.black;
 		public static Camera main
 		{
 			get
@@ -140,7 +127,6 @@ namespace UnityEngine
 			Vector3 c = transform.position;
 			return new Vector3(((p.x - c.x) / w + 0.5f) * Screen.width, ((p.y - c.y) / h + 0.5f) * Screen.height, p.z - c.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
 	}
 
 	public class AnimationClip : Object
@@ -165,7 +151,6 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 		float play_started = -1f;
 		AnimationState playing;
@@ -176,7 +161,6 @@ namespace UnityEngine
 			states[newName] = new AnimationState { clip = clip, name = newName };
 		}
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
-		public int GetClipCount() { return states.Count; }
 		public IEnumerator<AnimationState> GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
@@ -192,7 +176,6 @@ namespace UnityEngine
 			return true;
 		}
 		public void CrossFade(string animation, float fadeLength = 0.3f) { Play(animation); }
-		public void Stop() { playing = null; }
 		public bool isPlaying
 		{
 			get
@@ -265,6 +248,5 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static void UnloadUnusedAssets() { }
 	}
 }

@@ -53,7 +53,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += deltaTime;
 			Time.frameCount++;
 			Input.BeginFrame();
 
@@ -209,16 +208,13 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+			deltaTime = unscaledDeltaTime = time = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -226,18 +222,10 @@ namespace UnityEngine
 	}
 
 	public class YieldInstruction { }
-	public class CustomYieldInstruction : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public sealed class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -246,7 +234,7 @@ namespace UnityEngine
 		readonly MonoBehaviour owner;
 		internal readonly string method;
 		internal bool done;
-		float wait_until = -1f, wait_real_until = -1f;
+		float wait_until = -1f;
 		Coroutine waiting_for;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -261,9 +249,8 @@ namespace UnityEngine
 		internal void Step()
 		{
 			if (wait_until >= 0f && Time.time < wait_until) return;
-			if (wait_real_until >= 0f && Time.unscaledTime < wait_real_until) return;
 			if (waiting_for != null && !waiting_for.done) return;
-			wait_until = wait_real_until = -1f;
+			wait_until = -1f;
 			waiting_for = null;
 			while (!done && stack.Count > 0)
 			{
@@ -275,7 +262,6 @@ namespace UnityEngine
 				}
 				object y = top.Current;
 				if (y is WaitForSeconds w) wait_until = Time.time + w.seconds;
-				else if (y is WaitForSecondsRealtime r) wait_real_until = Time.unscaledTime + r.seconds;
 				else if (y is Coroutine c) waiting_for = c;
 				else if (y is IEnumerator nested) { stack.Push(nested); continue; }
 				return;

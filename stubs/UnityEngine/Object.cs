@@ -10,9 +10,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52 }
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
 
 	public class Object
 	{
@@ -21,7 +19,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string _name = "";
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return id; }
 		public override int GetHashCode() { return id; }
@@ -211,15 +208,6 @@ namespace UnityEngine
 			}
 			return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject g = new GameObject(type.ToString());
-			g.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>();
-			else g.AddComponent<BoxCollider>();
-			return g;
-		}
 	}
 
 	public class Component : Object
@@ -276,7 +264,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<Engine.Invocation> invocations = new List<Engine.Invocation>();
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.GetComponent<Rigidbody>() : null; } }
 	}
 
 	public struct LayerMask
@@ -40,14 +39,6 @@ namespace UnityEngine
 			if (!added.Contains(name)) added.Add(name);
 			return 8 + added.IndexOf(name);
 		}
-		public static string LayerToName(int layer) { return layer < names.Length ? names[layer] : layer - 8 < added.Count ? added[layer - 8] : ""; }
-		public static int GetMask(params string[] layerNames) { return layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n)); }
-	}
-
-	public class Rigidbody : Component
-	{
-		public bool isKinematic, useGravity = true;
-		public Vector3 velocity;
 	}
 
 	public class Collider : Component
@@ -55,7 +46,6 @@ namespace UnityEngine
 		bool _enabled = true;
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
 		public bool isTrigger;
-		public Bounds bounds { get { return new Bounds(WorldCenter(), Extents() * 2f); } }
 
 		internal virtual Vector3 WorldCenter() { return transform.position; }
 		internal virtual Vector3 Extents() { return Vector3.zero; }

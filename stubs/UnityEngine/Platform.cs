@@ -14,8 +14,6 @@ namespace UnityEngine
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static bool isEditor = false;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.Android; } }
-		public static int targetFrameRate = -1;
 		public static readonly List<string> openedURLs = new List<string>();
 		public static void OpenURL(string url)
 		{
@@ -45,10 +43,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogError(object message, Object context) { Write("Error: ", message); }
-		public static void LogException(Exception e) { Write("Exception: ", e); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
 	}
 
 	public enum KeyCode
@@ -66,7 +61,6 @@ namespace UnityEngine
 		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	/// <summary>Input as the host sets it for the next frame (Press, Release, SetAxis, mouse, touches).</summary>
@@ -79,12 +73,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition;
 		public static Touch[] touches = new Touch[0];
-		public static bool multiTouchEnabled;
 
 		public static void Press(KeyCode key) { held.Add(key); }
 		public static void Release(KeyCode key) { held.Remove(key); }
 		public static void PressButton(string name) { buttons.Add(name); }
-		public static void ReleaseButton(string name) { buttons.Remove(name); }
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
 		internal static void BeginFrame()
@@ -107,11 +99,9 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return !held_now.Contains(key) && held_before.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		public static bool GetButton(string name) { return buttons_now.Contains(name); }
 		public static bool GetButtonDown(string name) { return buttons_now.Contains(name) && !buttons_before.Contains(name); }
 		public static float GetAxisRaw(string name) { return axes.TryGetValue(name, out float v) ? Math.Sign(v) : 0f; }
-		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
 	}
@@ -154,9 +144,6 @@ namespace UnityEngine
 		{
 			return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
 		}
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public enum ConnectionTesterStatus
@@ -226,7 +213,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool IsValid() { return name != null; }
 	}
 
 	public static class SceneManager

@@ -71,7 +71,6 @@ namespace UnityEngine
 			get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -83,7 +82,6 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
@@ -98,7 +96,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
 
 		public Transform Find(string path)
 		{
@@ -111,16 +108,12 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent == null) return;
 			_parent.children.Remove(this);
 			_parent.children.Insert(Mathf.Clamp(index, 0, _parent.children.Count), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 	}
 
 	public class RectTransform : Transform

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float alpha = 1f;
 		public bool interactable = true, blocksRaycasts = true;
 	}
-	public class Canvas : Behaviour { }
 }
 
 namespace UnityEngine.Events
@@ -47,15 +46,11 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		public GameObject selectedObject;
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-		public Vector2 position, delta, pressPosition;
-		public InputButton button;
-		public GameObject pointerPress;
+		public Vector2 position, delta;
 	}
 
 	public enum EventTriggerType
@@ -66,11 +61,6 @@ namespace UnityEngine.EventSystems
 	}
 
 	public interface IEventSystemHandler { }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -107,10 +97,7 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
-		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { color = targetColor; }
 	}
 	public class MaskableGraphic : Graphic { }
 
@@ -126,8 +113,6 @@ namespace UnityEngine.UI
 		public Sprite sprite;
 		public Type type;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
-		public void SetNativeSize() { }
 	}
 
 	public class Selectable : UIBehaviour
@@ -166,7 +151,6 @@ namespace UnityEngine.UI
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		bool _isOn;
-		public bool isOn { get { return _isOn; } set { if (value == _isOn) return; _isOn = value; onValueChanged.Invoke(value); } }
 	}
 
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -175,8 +159,6 @@ namespace UnityEngine.UI
 		public bool horizontal = true, vertical = true, inertia = true;
 		public Vector2 velocity;
 		public Vector2 normalizedPosition;
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
-		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; } }
 		public void StopMovement() { velocity = Vector2.zero; }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
 		public virtual void OnDrag(PointerEventData eventData)
@@ -191,9 +173,6 @@ namespace UnityEngine.UI
 	public class LayoutGroup : UIBehaviour { }
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public Vector2 cellSize = new Vector2(100, 100), spacing;
-		public int constraintCount = 2;
+		public Vector2 spacing;
 	}
-	public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
-	public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
 }
