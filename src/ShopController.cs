@@ -16,6 +16,8 @@ public class ShopController : MonoBehaviour
 
 	void Start()
 	{
+		// The shop posts unlocks from the first screen on, so the achievements count from here.
+		AchievementsManager.Init();
 		GlobalEventManager.Events.requestBuy += OnBuyRequest;
 		GlobalEventManager.Events.requestShopCategory += OfferCategory;
 		GlobalEventManager.Events.InAppPurchaseSuceeded += OnInAppPurchaseSucceeded;

@@ -196,6 +196,12 @@ public static class Scenes
 			screen.achievementsList = plates.ToArray();
 			return screen.gameObject;
 		});
+		// Each achievement's pop-up goes by itself after it has shown.
+		foreach (System.Xml.XmlNode n in ResourceManager.get_xml_resource("definitions/achievements/achievements").GetElementsByTagName("achievement"))
+		{
+			string id = n.Attributes["id"].Value;
+			Resources.RegisterPrefab("prefabs/achievements/" + id + "/" + id, () => new GameObject(id).AddComponent<AchievementPopup>().gameObject);
+		}
 		Resources.RegisterPrefab("prefabs/trigger", () =>
 		{
 			GameObject go = new GameObject("trigger");

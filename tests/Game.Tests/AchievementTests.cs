@@ -12,13 +12,10 @@ public class AchievementTests
 		return Object.FindObjectsOfType<GameObject>().Where(g => g.name.StartsWith("ach_")).Select(g => g.name.Replace("(Clone)", "")).ToArray();
 	}
 
-	/// <summary>The pop-up shown ends and reports itself, as its prefab does.</summary>
+	/// <summary>The pop-up shown goes by itself after its few seconds.</summary>
 	static void ClosePopup()
 	{
-		GameObject popup = GameObject.Find(Popups().Single() + "(Clone)");
-		Object.Destroy(popup);
-		AchievementsManager.instance.AchievementDestroyed(popup);
-		World.Run(1);
+		World.Run(100);
 	}
 
 	static void Buy(string id) { GlobalEventManager.Events.requestBuy(Definitions.shop.items.Find(i => i.id == id)); }
@@ -38,10 +35,9 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void Pop_ups_show_one_at_a_time_in_unlock_order_and_the_score_screen_clears_them()
+	public void Purchases_before_any_level_unlock_and_pop_ups_show_one_at_a_time_in_unlock_order_and_the_score_screen_clears_them()
 	{
 		World.Start();
-		AchievementsManager.Init();
 		PersistantData.Data.gold = 5000;
 		PersistantData.Data.gems = 100;
 		Buy("unlock_stampede");
@@ -75,9 +71,12 @@ public class AchievementTests
 	[Fact]
 	public void The_screen_shows_saved_progress_on_its_plates_shares_the_asked_one_and_hides_on_exit()
 	{
-		World.Start();
+		// Progress saved before this launch.
+		World.Reset();
 		PersistantData.Data.achievements["ach_stampede_unlock"] = 1;
 		PersistantData.Data.achievements["ach_cows_train"] = 2;
+		Scenes.BuildPersistent();
+		World.Run(1);
 		PersistantData.Data.goToAchievements = true;
 		PlayerPrefs.SetString("sharingAchId", "ach_stampede_unlock");
 		AchievementsScreen screen = AchievementsScreen.instance;
