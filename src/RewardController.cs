@@ -109,9 +109,6 @@ public class RewardController : MonoBehaviour, PofyTools.ISubscribable, IRewarda
 				Debug.LogError("No Costume with id: " + item.rewardItemId);
 			}
 		}
-		// Resetting here means a doubled item pays double only once, even if the same object is
-		// claimed again.
-		item.multiplier = 1;
 	}
 
 	/// <summary>
@@ -124,6 +121,11 @@ public class RewardController : MonoBehaviour, PofyTools.ISubscribable, IRewarda
 		int itemsCount = items.Length;
 		for (int i = 0; i < itemsCount; i++) {
 			ClaimReward (items [i]);
+		}
+		// Multipliers go back to 1 only once every item is paid, so an item drawn more than once
+		// pays each copy doubled.
+		for (int i = 0; i < itemsCount; i++) {
+			if (items [i] != null) items [i].multiplier = 1;
 		}
 		PersistantData.Data.Save ();
 		GlobalEventManager.Events.rewardClaimed (rewardable);

@@ -137,12 +137,23 @@ public class HudTests
 		Assert.NotSame(level, Level.current);
 		Assert.Equal(2, PersistantData.Data.levels["graveyard_1"].started);
 
-		GlobalEventManager.Events.requestBackToShop();
+		// Back to menu and back to shop ask first, then fail the level; only the shop goes straight to the shop.
+		Press(Scenes.Build<BackToMenuButtonView>("Menu", HUDController.HUD.transform));
+		Assert.StartsWith("Are you sure you want to go back to menu", dialog.message.text);
+		dialog.buttonConfirm.onClick.Invoke();
+		World.Run(2);
+		Assert.Equal("campaign_screen", SceneManager.GetActiveScene().name);
+		Assert.False(PersistantData.Data.straightToShop);
+		Assert.Equal(1, PersistantData.Data.levels["graveyard_1"].failed);
+		Campaign.LoadLevel(Campaign.instance.levels.Find(l => l.levelID == "graveyard_1"));
+		World.Run(3);
+		Press(Scenes.Build<BackToShopButtonView>("Shop", HUDController.HUD.transform));
+		Assert.StartsWith("Are you sure you want to go back to shop", dialog.message.text);
 		dialog.buttonConfirm.onClick.Invoke();
 		World.Run(2);
 		Assert.Equal("campaign_screen", SceneManager.GetActiveScene().name);
 		Assert.True(PersistantData.Data.straightToShop);
-		Assert.Equal(1, PersistantData.Data.levels["graveyard_1"].failed);
+		Assert.Equal(2, PersistantData.Data.levels["graveyard_1"].failed);
 	}
 
 	[Fact]

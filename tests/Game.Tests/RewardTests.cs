@@ -65,9 +65,8 @@ public class RewardTests
 		PersistantData data = PersistantData.Data;
 		int scrapEvents = 0;
 		Events.costumeScrapsGained += (costume, scraps) => scrapEvents += scraps;
-		LevelReward gold = Reward(Type.GOLD, 10);
+		LevelReward gold = Reward(Type.GOLD, 15);
 		gold.multiplier = 2;
-		Rewards.ClaimReward(gold);
 		Rewards.ClaimReward(gold);
 		Rewards.ClaimReward(Reward(Type.GEMS, 3));
 		Rewards.ClaimReward(Reward(Type.AMMO, 7, "shotgun"));
@@ -80,9 +79,9 @@ public class RewardTests
 	}
 
 	[Fact]
-	public void Level_rewards_are_drawn_by_their_weights_leaving_out_ammo_of_locked_weapons()
+	public void Level_rewards_are_drawn_by_their_weights_leaving_out_ammo_of_locked_weapons_and_repeats_pay_doubled()
 	{
-		World.Start();
+		World.StartLevel("graveyard_1");
 		Random.InitState(5);
 		var list = new List<LevelReward> { Reward(Type.GOLD, 1, "", 1), Reward(Type.GEMS, 1, "", 2), Reward(Type.AMMO, 1, "shotgun", 1), Reward(Type.AMMO, 1, "crossbow", 50) };
 		var draws = Enumerable.Range(0, 4000).Select(i => Rewards.SelectReward(list)).ToList();
@@ -91,9 +90,16 @@ public class RewardTests
 			Assert.InRange(draws.Count(d => d == reward), 1000 * reward.percentChance - 150, 1000 * reward.percentChance + 150);
 		Assert.Null(Rewards.SelectReward(new List<LevelReward> { Reward(Type.AMMO, 1, "crossbow", 50) }));
 
-		Rewards.GenerateLevelReward(Definitions.allLevelDescriptors[0].rewards, 3);
-		Assert.Equal(3, Rewards.GetReward().Length);
-		Assert.Equal(RewardView.State.Claim, UnityEngine.Object.FindObjectOfType<RewardView>().state);
+		// The level-end draw repeats its one item; doubled by video, each copy pays double.
+		int goldBefore = PersistantData.Data.gold;
+		Rewards.GenerateLevelReward(new List<LevelReward> { Reward(Type.GOLD, 50, "", 1) }, 3);
+		RewardView view = UnityEngine.Object.FindObjectOfType<RewardView>();
+		Assert.Equal(RewardView.State.Claim, view.state);
+		view.buttonVideo.Click();
+		World.Run(1);
+		view.buttonClose.Click();
+		Assert.Equal(goldBefore + 300, PersistantData.Data.gold);
+		Assert.Equal(1, Rewards.GetReward()[0].multiplier);
 	}
 
 	static int Spins(DateTime? lastCheck, int streak)

@@ -1,0 +1,10 @@
+using UnityEngine.EventSystems;
+
+/// <summary>Inherits from <see cref="HUDButtonView"/> for HUD related actions.</summary>
+public class BackToMenuButtonView : HUDButtonView{
+	public override void OnPointerDown(BaseEventData eventData){
+		base.OnPointerDown(eventData);
+		// The HUD asks through the dialog before it leaves the level.
+		GlobalEventManager.Events.requestBackToMenu.Invoke();
+	}
+}
