@@ -26,11 +26,12 @@ public class FXPool : MonoBehaviour {
 	private Dictionary<string, Queue<GameObject> > inactive_bucket = new Dictionary<string, Queue<GameObject>>();
 
 	/// <summary>
-	/// Dequeue throws when the queue is empty.
+	/// Hands out a waiting effect, or makes a new one from the definition's prefab when none waits.
 	/// </summary>
 	public GameObject get_effect(FXDefinition fx)
 	{
-		return inactive_bucket[fx.id].Dequeue ();
+		Queue<GameObject> bucket = inactive_bucket[fx.id];
+		return bucket.Count > 0 ? bucket.Dequeue () : (GameObject)Instantiate(ResourceManager.get_resource(fx.prefab_id, ResType.prefab));
 	}
 
 }

@@ -112,16 +112,18 @@ public class PlatformPoolTests
 	}
 
 	[Fact]
-	public void Recyclers_shelve_their_object_and_refuse_destruction_unless_allowed_and_fx_buckets_start_empty()
+	public void Recyclers_shelve_their_object_and_refuse_destruction_unless_allowed_and_the_fx_pool_makes_effects()
 	{
-		World.Reset();
+		World.StartLevel("graveyard_1");
 		GameObject pools = new GameObject("Pools"), crate = new GameObject("crate");
 		RecycleManager manager = pools.AddComponent<RecycleManager>();
 		FXPool fx = pools.AddComponent<FXPool>();
 		crate.AddComponent<Crate>();
 		crate.AddComponent<Recycler>();
 		World.Run(1);
-		Assert.Throws<InvalidOperationException>(() => fx.get_effect(Definitions.all_effects[0]));
+		GameObject first = fx.get_effect(Definitions.effect("explosion")), second = fx.get_effect(Definitions.effect("explosion"));
+		Assert.Equal("explosion(Clone)", first.name);
+		Assert.NotSame(first, second);
 		crate.SendMessage("recycle_this_object");
 		Assert.False(crate.activeSelf);
 		UnityEngine.Object.Destroy(crate);
