@@ -138,22 +138,22 @@ public class HudTests
 		Assert.Equal(2, PersistantData.Data.levels["graveyard_1"].started);
 
 		// Back to menu and back to shop ask first, then fail the level; only the shop goes straight to the shop.
-		Press(Scenes.Build<BackToMenuButtonView>("Menu", HUDController.HUD.transform));
-		Assert.StartsWith("Are you sure you want to go back to menu", dialog.message.text);
-		dialog.buttonConfirm.onClick.Invoke();
-		World.Run(2);
-		Assert.Equal("campaign_screen", SceneManager.GetActiveScene().name);
-		Assert.False(PersistantData.Data.straightToShop);
-		Assert.Equal(1, PersistantData.Data.levels["graveyard_1"].failed);
-		Campaign.LoadLevel(Campaign.instance.levels.Find(l => l.levelID == "graveyard_1"));
-		World.Run(3);
-		Press(Scenes.Build<BackToShopButtonView>("Shop", HUDController.HUD.transform));
-		Assert.StartsWith("Are you sure you want to go back to shop", dialog.message.text);
-		dialog.buttonConfirm.onClick.Invoke();
-		World.Run(2);
-		Assert.Equal("campaign_screen", SceneManager.GetActiveScene().name);
-		Assert.True(PersistantData.Data.straightToShop);
-		Assert.Equal(2, PersistantData.Data.levels["graveyard_1"].failed);
+		for (int failed = 1; failed <= 2; failed++)
+		{
+			bool shop = failed == 2;
+			if (shop)
+			{
+				Campaign.LoadLevel(Campaign.instance.levels.Find(l => l.levelID == "graveyard_1"));
+				World.Run(3);
+			}
+			Press(shop ? Scenes.Build<BackToShopButtonView>("Shop", HUDController.HUD.transform) : Scenes.Build<BackToMenuButtonView>("Menu", HUDController.HUD.transform));
+			Assert.StartsWith("Are you sure you want to go back to " + (shop ? "shop" : "menu"), dialog.message.text);
+			dialog.buttonConfirm.onClick.Invoke();
+			World.Run(2);
+			Assert.Equal("campaign_screen", SceneManager.GetActiveScene().name);
+			Assert.Equal(shop, PersistantData.Data.straightToShop);
+			Assert.Equal(failed, PersistantData.Data.levels["graveyard_1"].failed);
+		}
 	}
 
 	[Fact]

@@ -114,7 +114,7 @@ public class PlatformPoolTests
 	[Fact]
 	public void Recyclers_shelve_their_object_and_refuse_destruction_unless_allowed_and_the_fx_pool_makes_effects()
 	{
-		World.StartLevel("graveyard_1");
+		World.Reset();
 		GameObject pools = new GameObject("Pools"), crate = new GameObject("crate");
 		RecycleManager manager = pools.AddComponent<RecycleManager>();
 		FXPool fx = pools.AddComponent<FXPool>();
