@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The campaign map: choosing a location makes it the selected one, raises locationSelected and
-/// opens the location's view over the map until CloseView.
+/// opens the location's view over the map until CloseView. Coming back to shop, the map opens the shop.
 /// </summary>
 public class CampaignController : MonoBehaviour {
 	static CampaignController _current;
@@ -20,6 +20,8 @@ public class CampaignController : MonoBehaviour {
 		GlobalEventManager.Events.mapLoaded();
 		// A retry (Level.restart) comes back through the map, which loads the level again.
 		if (Level.do_restart) Campaign.LoadLevel(Campaign.instance.currentLevel);
+		// Back to shop (HUD or pause menu) opens the shop on the map; LevelLogic.level_complete clears the flag.
+		else if (PersistantData.Data.straightToShop) GlobalEventManager.Events.requestShopCategory(ShopCategory.Weapons);
 	}
 
 	public void SelectLocation(string locationId) {

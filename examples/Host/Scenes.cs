@@ -63,6 +63,10 @@ public static class Scenes
 		RewardView rewards = Build<RewardView>("Rewards", game.transform);
 		rewards.Subscribe();
 		rewards.Close();
+		// So does the shop panel, which shows the cards of a shop category or promoted items.
+		PromotionView shop = Build<PromotionView>("Shop", game.transform);
+		shop.Subscribe();
+		shop.Close();
 		return game;
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using ChartboostSDK;
 using FyberPlugin;
@@ -91,14 +92,12 @@ public class AdsTests
 	{
 		World.StartLevel("graveyard_1", false);
 		ReviveScreenView screen = HUDController.HUD.reviveScreen;
-		List<string> offers = new List<string>();
-		GlobalEventManager.Events.requestPromotion += (item, link) => offers.Add(item.id);
 		Die();
 		Assert.Equal("Revive for Gems!", screen.labelTitle.text);
 		Assert.Equal("5 / 0", screen.labelRevive.text);
 
 		screen.buttonRevive.Click();
-		Assert.Equal(new[] { "gems_small", "hard_mode" }, offers);
+		Assert.Equal(new[] { "gems_small", "hard_mode" }, Object.FindObjectOfType<PromotionView>().scrollRect.content.GetComponentsInChildren<ShopCard>().Select(c => c.id));
 		Assert.True(screen.gameObject.activeSelf);
 
 		PersistantData.Data.gems = 7;

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -137,7 +138,7 @@ public class HudTests
 		Assert.NotSame(level, Level.current);
 		Assert.Equal(2, PersistantData.Data.levels["graveyard_1"].started);
 
-		// Back to menu and back to shop ask first, then fail the level; only the shop goes straight to the shop.
+		// Back to menu and back to shop ask first, then fail the level; only the shop goes straight to the shop, and the map opens it.
 		for (int failed = 1; failed <= 2; failed++)
 		{
 			bool shop = failed == 2;
@@ -153,6 +154,9 @@ public class HudTests
 			Assert.Equal("campaign_screen", SceneManager.GetActiveScene().name);
 			Assert.Equal(shop, PersistantData.Data.straightToShop);
 			Assert.Equal(failed, PersistantData.Data.levels["graveyard_1"].failed);
+			PromotionView panel = dialog.transform.parent.GetComponentInChildren<PromotionView>(true);
+			Assert.Equal(shop, panel.gameObject.activeSelf);
+			Assert.Equal(shop, panel.scrollRect.content.GetComponentsInChildren<ShopCard>().Any(c => c.id == "unlock_crossbow"));
 		}
 	}
 

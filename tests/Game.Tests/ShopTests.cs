@@ -16,11 +16,9 @@ public class ShopTests : IEventListener
 
 	PromotionView Shop()
 	{
-		World.Start();
+		GameObject game = World.Start();
 		for (var type = EventManager.EType.POWER_UNLOCKED; type <= EventManager.EType.WEAPON_MAXED; type++) EventManager.RegisterListener(this, type);
-		PromotionView view = Scenes.Build<PromotionView>("Promotions");
-		World.Run(1);
-		return view;
+		return game.GetComponentInChildren<PromotionView>(true);
 	}
 
 	static ShopCard Card(PromotionView view, string id) { return view.scrollRect.content.GetComponentsInChildren<ShopCard>(true).FirstOrDefault(c => c.id == id); }
