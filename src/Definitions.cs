@@ -98,7 +98,7 @@ public static class Definitions
                         BulletDefinition def = null;
                         // Bullets need their concrete subclass before parsing, so the type child
                         // is read first; a missing type element throws.
-                        XmlElement bulletType = document.FirstChild["type"];
+                        XmlElement bulletType = document.DocumentElement["type"];
                         switch (bulletType.InnerText.Trim())
                         {
                             case "immediate":

@@ -150,8 +150,9 @@ public class MissionCard : MonoBehaviour, ISubscribable
         
         if (buttonClaim)
         {
-            // Listeners are added and never removed, so calling this again on the same card stacks
-            // handlers.
+            // The handlers of an earlier call go first, so one click does only what the card shows.
+            buttonClaim.onClick.RemoveListener(OnClaimClick);
+            buttonClaim.onClick.RemoveListener(OnShowRewardClick);
             if (_data.readyToCollect)
             {
                 buttonClaim.onClick.AddListener(OnClaimClick);

@@ -103,15 +103,15 @@ public class MissionController : MonoBehaviour
         GlobalEventManager.Events.levelCompleted += OnLevelCompleted;
         GlobalEventManager.Events.costumeScrapsGained += OnCostumeScrapsGained;
 
-        // Moves ready-to-collect missions to the front. This comparer treats two ready missions
-        // inconsistently, so the order among them is unspecified.
+        // Moves ready-to-collect missions to the front. Two ready or two open missions compare
+        // equal, and the sort is unstable, so the order among them is unspecified.
         allMissions.Sort((l, r) =>
         {
-            if (l.readyToCollect)
+            if (l.readyToCollect && !r.readyToCollect)
             {
                 return -1;
             }
-            else if (r.readyToCollect)
+            else if (r.readyToCollect && !l.readyToCollect)
             {
                 return 1;
             }
@@ -301,12 +301,12 @@ public class MissionController : MonoBehaviour
                 {
                     var progress = ((float) killEnemyMissionData.count)/killEnemyMissionData.missionDefinition.count;
                     // Notifies at each new quarter of progress, with negative progress marking a
-                    // partial update; the loop below raises the threshold past the current value
-                    // so it is not repeated.
+                    // partial update; the loop below raises the threshold to the last quarter
+                    // reached so it is not repeated.
                     if (progress >= killEnemyMissionData.lastProgressReported + 0.25f)
                     {
                         GlobalEventManager.Events.requestNotification(Locales.get(killEnemyMissionData.missionDefinition.title), UIResourceManager.Resources.missions[killEnemyMissionData.missionDefinition.missionType.ToString()], -progress);
-                        while (progress > killEnemyMissionData.lastProgressReported)
+                        while (progress >= killEnemyMissionData.lastProgressReported + 0.25f)
                         {
                             killEnemyMissionData.lastProgressReported += 0.25f;
                         }

@@ -266,8 +266,8 @@ public static class XML
 		return result;
 	}
 	/// <summary>
-	/// A leading "+" is stripped, e.g. "+5" gives 5. Unparsable text silently gives 0, and parsing
-	/// follows the current culture.
+	/// A leading "+" is stripped, e.g. "+5" gives 5. Unparsable text silently gives 0, and the
+	/// decimal point is a dot whatever the device's culture.
 	/// </summary>
 	private static float as_float(this XmlNode node)
 	{
@@ -275,7 +275,7 @@ public static class XML
 		float num_value = 0f;
 		string str = node.InnerText.Trim();		
 		str = str.Replace("+",  String.Empty);
-		float.TryParse(str , out num_value);
+		float.TryParse(str , System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out num_value);
 		return num_value;
 	}
 	

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -29,6 +30,13 @@ public class DefinitionsTests
 		Assert.Null(Definitions.bullet("no_such_bullet"));
 		Assert.Null(Definitions.modifier("no_such_modifier"));
 		Assert.Null(Definitions.power("no_such_power"));
+
+		// Decimals read the same on a device whose culture writes a decimal comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Definitions.make_sure_defs_are_loaded(true); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(0.1f, ((MaterialBulletDefinition)Definitions.bullet("bolt")).variation);
 	}
 
 	[Fact]
@@ -42,8 +50,9 @@ public class DefinitionsTests
 			Directory.CreateDirectory(Path.GetDirectoryName(to));
 			File.Copy(f, to);
 		}
+		// The copies begin with an XML declaration and a comment.
 		foreach (string f in new[] { "enemies/coyote", "weapons/shotgun", "bullets/bolt", "fx/explosion" })
-			File.Copy(Path.Combine(defs, f + ".xml"), Path.Combine(defs, f + "_copy.xml"));
+			File.WriteAllText(Path.Combine(defs, f + "_copy.xml"), "<?xml version=\"1.0\"?>\n<!-- copy -->\n" + File.ReadAllText(Path.Combine(defs, f + ".xml")));
 		File.WriteAllText(Path.Combine(defs, "enemies/wolf.xml"), File.ReadAllText(Path.Combine(defs, "enemies/coyote.xml")).Replace("coyote", "wolf"));
 		Resources.root = root;
 

@@ -116,6 +116,17 @@ public class MissionTests
 		Object.FindObjectOfType<RewardView>().buttonClose.Click();
 		Assert.DoesNotContain(mission, missions.allMissions);
 
+		// Given its mission again once that is ready, a card's button only claims it.
+		var offers = new System.Collections.Generic.List<RewardOfferType>();
+		GlobalEventManager.Events.requestRewardOffer += (rewardable, type) => offers.Add(type);
+		mission = missions.allMissions[0];
+		complete.card.AssignData(mission);
+		mission.readyToCollect = true;
+		complete.card.AssignData(mission);
+		complete.card.buttonClaim.Click();
+		Assert.Equal(new[] { RewardOfferType.AllowDouble }, offers);
+		Object.FindObjectOfType<RewardView>().buttonClose.Click();
+
 		remove.GetComponent<Button>().Click();
 		Assert.Empty(missions.allMissions);
 		Assert.Empty(PersistantData.Data.missions);
