@@ -41,12 +41,13 @@ public class Atlas
 	}
 
 	/// <summary>
-	/// The random-pick list is not cleared here.
+	/// The random-pick list is cleared too.
 	/// </summary>
 	public void clear_all()
 	{
 		this.related_material = null;
 		_stickers.Clear();
+		_stickerlist.Clear();
 	}
 
 	/// <summary>

@@ -129,7 +129,7 @@ public class CreditsReel : MonoBehaviour {
 				GameObject obj2 = (_display[0] as DisplayElement).obj;
 				v = obj2.transform.position;
 				v.y = (_display[last] as DisplayElement).obj.transform.position.y;
-				v.y -=(_display[last] as DisplayElement).height + verticalOffset + verticalSpacing;
+				v.y -=(_display[last] as DisplayElement).height + verticalSpacing;
 				obj2.transform.position = v;
 				
 			} else {

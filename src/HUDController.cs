@@ -140,7 +140,7 @@ public class HUDController : StateableActor
 		CommandFadeIn();
 
 		#region STORY
-		LevelDescriptor info = Definitions.allLevels[Campaign.instance.currentLevel.levelID];
+		LevelDescriptor info = Level.current.levelDescriptor;
 		var n = info.stories.Count;
 		for (int i = 0; i < n; i++)
 		{
@@ -151,7 +151,8 @@ public class HUDController : StateableActor
 				break;
 			}
 
-			GlobalEventManager.Events.requestObjectiveScreen.Invoke(ObjectiveScreenView.State.Start);
+			if (i == n - 1)
+				GlobalEventManager.Events.requestObjectiveScreen.Invoke(ObjectiveScreenView.State.Start);
 		}
 
 		if (n == 0)
@@ -247,6 +248,7 @@ public class HUDController : StateableActor
 
             objectiveScreen.Unsubscribe();
             reviveScreen.Unsubscribe();
+            streakView.Unsubscribe();
 
             GlobalEventManager.Events.requestMeleeAttack -= OnMeleeAttackRequest;
             GlobalEventManager.Events.enemyAttachedToPlayer -= OnEnemyAttach;

@@ -64,7 +64,7 @@ public class ImmediateBullet : Bullet {
 
             } else {
                 // With no hit, this point serves only the debug ray.
-                hit_endpoint = (ray.origin + ray.direction) * _definition.max_range;
+                hit_endpoint = ray.origin + ray.direction * (_definition.max_range - _definition.min_range);
             }
 
             // Debug, as usual

@@ -334,7 +334,7 @@ public class Level : MonoBehaviour
       creepTimer -= Time.deltaTime;
 
       // Outside SWAMP the creep timer just keeps going down. It is reset only when a swarm spawns.
-      if (creepTimer < 0 && Campaign.instance.currentLevel.mapLocationID == "SWAMP")
+      if (creepTimer < 0 && Campaign.instance.currentLevel?.mapLocationID == "SWAMP")
       {
           creepTimer = UnityEngine.Random.Range(5f,15f);
           GameObject mr_creepy = ResourceManager.get_resource("prefabs/effects/mosquitos/muchos_mosquitos", ResType.prefab) as GameObject;  
@@ -345,7 +345,7 @@ public class Level : MonoBehaviour
       {
           weedTimer = UnityEngine.Random.Range(10f,20f);
 
-          if(Campaign.instance.currentLevel.mapLocationID == "SWAMP")
+          if(Campaign.instance.currentLevel?.mapLocationID == "SWAMP")
           {
               // The int Range excludes its top, so this is 1..3. The loop counts down, so prefabs
               // leaf1..leafN spawn, and leaf1..leaf3 must exist.
@@ -356,7 +356,7 @@ public class Level : MonoBehaviour
                   weird = Instantiate(weird) as GameObject;
               }
           }
-          else if(Campaign.instance.currentLevel.mapLocationID == "TRAIN1" || Campaign.instance.currentLevel.mapLocationID == "SALOON")
+          else if(Campaign.instance.currentLevel?.mapLocationID == "TRAIN1" || Campaign.instance.currentLevel?.mapLocationID == "SALOON")
           {
               int weirdCount = UnityEngine.Random.Range(1,4);
               for(;weirdCount>0;weirdCount--)
@@ -365,7 +365,7 @@ public class Level : MonoBehaviour
                   weird = Instantiate(weird) as GameObject;
               }
           }
-          else if(Campaign.instance.currentLevel.mapLocationID == "TRAIN2" || Campaign.instance.currentLevel.mapLocationID == "SALOON")
+          else if(Campaign.instance.currentLevel?.mapLocationID == "TRAIN2" || Campaign.instance.currentLevel?.mapLocationID == "SALOON")
           {
               int weirdCount = UnityEngine.Random.Range(1,4);
               for(;weirdCount>0;weirdCount--)
@@ -374,7 +374,7 @@ public class Level : MonoBehaviour
                   weird = Instantiate(weird) as GameObject;
               }
           }
-          else if(Campaign.instance.currentLevel.mapLocationID == "ICE")
+          else if(Campaign.instance.currentLevel?.mapLocationID == "ICE")
           {
               // ICE replaces the 10–20 s interval set above with 5–15 s.
               weedTimer = UnityEngine.Random.Range(5f,15f);

@@ -28,10 +28,17 @@ public class MovementButtonView : HUDButtonView {
 
     /// <summary>
     /// With mouse button 0 already down, sliding onto this button counts as a press, so movement
-    /// can switch without lifting.
+    /// can switch without lifting. Slid on from another movement button, it takes over that
+    /// button's press, and the release that the event system sends to the pressed object.
     /// </summary>
     public override void OnPointerEnter(BaseEventData eventData) {
         if (Input.GetMouseButton(0)) {
+            PointerEventData pointer = eventData as PointerEventData;
+            MovementButtonView from = pointer != null && pointer.pointerPress ? pointer.pointerPress.GetComponent<MovementButtonView>() : null;
+            if (from) {
+                from.OnPointerUp(eventData);
+                pointer.pointerPress = gameObject;
+            }
             OnPointerDown(eventData);
         }
     }

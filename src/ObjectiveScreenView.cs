@@ -60,12 +60,10 @@ public class ObjectiveScreenView : PofyTools.Panel {
             GlobalEventManager.Events.levelTimeStopped();
             LevelLogic.instance.CheckStars();
 
+            // Counts earned stars, 0 to 3. Survival mode earns none here.
+            _stars = 0;
             if (PersistantData.Data.gameMode != GameMode.SURVIVAL)
             {
-                // Counts earned stars, 0 to 3. In survival mode _stars is not reset here and keeps
-                // its previous value.
-                _stars = 0;
-
                 StarAwardDescriptor starAward;
 
                 // Apply stars to objective text and star UI

@@ -113,7 +113,7 @@ public abstract class Pickup : MonoBehaviour {
 	/// </summary>
 	protected virtual void TryGetPickedUp(IPickupResolver resolver)
 	{
-		if (resolver.OnPickup(this))
+		if (resolver != null && resolver.OnPickup(this))
 		{
 			GlobalEventManager.Events.requestMessageDisplay.Invoke("+" + amount.ToString(), Color.green, resolver.selfTransform , false);
 			if(!string.IsNullOrEmpty(pickup_sound)){

@@ -144,6 +144,9 @@ public class SpawnPoint : MonoBehaviour {
             // Delay next wave
             exhausted = false;
             did_trigger = false;
+            // The next wave then waits for the player to come within 1 unit of the new place.
+            if (_combined_loctime)
+                _started_aging = false;
             transform.position += new Vector3(unitSpawnerDescriptor.nextTriggerDistance, 0, 0);
         }
     }
@@ -206,14 +209,13 @@ public class SpawnPoint : MonoBehaviour {
         int i = Random.Range(mode.count_min, mode.count_max + 1);
         float single_spawn_offset = 0;
 
-        // A single offset is shared by the whole group, so a group of several bodies lands on the
-        // same x.
-        if (i > 1) {
-            single_spawn_offset = Random.Range (-1f, 1f) * mode.individual_offset;
-        }
-
         var spawned_enemys = new List<Enemy> ();
         for (int a = 0; a < i; a++) {
+            // Each body of a group of several gets an offset of its own, so they spread out.
+            if (i > 1) {
+                single_spawn_offset = Random.Range (-1f, 1f) * mode.individual_offset;
+            }
+
             switch (mode.mode) {
                 case SpawnModeDefinition.Mode.offscreen:
                 {

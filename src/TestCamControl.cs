@@ -55,7 +55,7 @@ public class TestCamControl : MonoBehaviour
 		
 		// Once unlinked, the rig holds the given x for good (height still follows) and drifts no
 		// more.
-		if(_unlinked)
+		if(_unlinked && tracked_object)
 		{
 			var temp = tracked_object.transform.position + tracking_position;
 			

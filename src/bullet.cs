@@ -2,8 +2,8 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Base for pooled shots. on_fire runs once on the first Update after firing, and _fired must be
-/// cleared before reuse or the shot never fires again.
+/// Base for pooled shots. on_fire runs once on the first Update after firing; ResetFromPool clears
+/// _fired, so a reused shot fires again.
 /// </summary>
 public abstract class Bullet : MonoBehaviour, IDamageInflicter, PofyTools.Pool.IPoolable<Bullet> {
     protected bool _fired = false;
@@ -67,6 +67,7 @@ public abstract class Bullet : MonoBehaviour, IDamageInflicter, PofyTools.Pool.I
     }
 
     public void ResetFromPool() {
+        _fired = false;
         gameObject.SetActive(true);
     }
 

@@ -51,6 +51,8 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position, delta;
+		/// <summary>The object that took the press, which the event system sends the release to.</summary>
+		public GameObject pointerPress;
 	}
 
 	public enum EventTriggerType

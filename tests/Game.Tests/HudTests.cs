@@ -179,6 +179,21 @@ public class HudTests
 		Assert.True((x = player.position.x) > 1f);
 		World.Run(5);
 		Assert.Equal(x, player.position.x);
+
+		// Pressed on the left button and slid onto the right one, the release that goes to the pressed
+		// object lets go of the right one.
+		MovementButtonView left = Scenes.Build<MovementButtonView>("Left", HUDController.HUD.transform);
+		left.movement = Movement.Left;
+		PointerEventData pointer = new PointerEventData { pointerPress = left.gameObject };
+		left.GetComponent<EventTrigger>().Execute(EventTriggerType.PointerDown, pointer);
+		right.GetComponent<EventTrigger>().Execute(EventTriggerType.PointerEnter, pointer);
+		World.Run(10);
+		Assert.True(player.position.x > x);
+		pointer.pointerPress.GetComponent<EventTrigger>().Execute(EventTriggerType.PointerUp, pointer);
+		World.Run(1);
+		x = player.position.x;
+		World.Run(5);
+		Assert.Equal(x, player.position.x);
 	}
 
 	[Fact]

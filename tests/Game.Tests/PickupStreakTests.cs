@@ -83,6 +83,14 @@ public class PickupStreakTests
 		World.Run(24);
 		Assert.All(pickups, p => Assert.True(p.GetComponent<Collider>().enabled));
 		Pickup picked = pickups[0].transform.position.x < 150f ? pickups[0] : pickups[1], left = picked == pickups[0] ? pickups[1] : pickups[0];
+		// A collider on the player's layer that picks nothing up leaves the pickup where it is.
+		GameObject other = new GameObject("other");
+		other.layer = Scenes.PLAYER_LAYER;
+		other.AddComponent<BoxCollider>().size = new Vector3(1f, 20f, 300f);
+		other.transform.position = picked.transform.position;
+		World.Run(2);
+		Assert.True(picked.GetComponent<Collider>().enabled);
+		Object.Destroy(other);
 		PlayerController.Player.transform.SetPositionX(picked.transform.position.x);
 		World.Run(1);
 		Assert.Equal(3, PersistantData.Data.current.gold);

@@ -130,7 +130,9 @@ public class PlayingTests
 	public void Spawn_points_fire_by_time_and_distance_within_the_danger_cap()
 	{
 		Random.InitState(5);
-		Level level = World.StartLevel("graveyard_1");
+		World.Start();
+		Definitions.allLevels["graveyard_1"].unitSpawnerDescriptors.Find(d => d.id == "tombs").timeDelaySinceLevelStart = 1f;
+		Level level = Load("graveyard_1");
 		Assert.Equal(40, Level.max_danger_level);
 		SpawnPoint late = Spawner("late"), gate = Spawner("gate");
 
@@ -160,5 +162,14 @@ public class PlayingTests
 		Assert.True(gate.total_spawns > 0);
 		Assert.Equal(Enemies().Sum(e => e.definition.danger_level), level.danger_level);
 		Assert.InRange(level.danger_level, 1, Level.max_danger_level + 10);
+
+		// A spawner with a place, a delay (1 s here) and a next distance fires a second after the player
+		// reaches it, then waits for the player at its next place.
+		SpawnPoint tombs = Spawner("tombs");
+		PlayerController.Player.transform.SetPositionX(150f);
+		for (int i = 0; i < 60 && tombs.transform.position.x == 150f; i++) World.Run(1);
+		Assert.Equal(190f, tombs.transform.position.x);
+		World.Run(60);
+		Assert.Equal(190f, tombs.transform.position.x);
 	}
 }

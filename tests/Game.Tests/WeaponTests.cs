@@ -156,6 +156,24 @@ public class WeaponTests
 	}
 
 	[Fact]
+	public void A_shot_taken_from_a_pool_again_fires_anew()
+	{
+		World.StartLevel("graveyard_1");
+		PlayerController player = PlayerController.Player;
+		Enemy coyote = Spawn("coyote", 5f);
+		var pool = new PofyTools.Pool.Pool<Bullet>((ResourceManager.get_resource("prefabs/bullets/bolt", ResType.prefab) as GameObject).GetComponent<Bullet>(), 1);
+		for (int shot = 0; shot < 2; shot++)
+		{
+			MaterialBullet bolt = (MaterialBullet)pool.Obtain();
+			bolt.ResetFromPool("test", Definitions.bullet("bolt"), player.transform.FindChild("muzzle"), player, LevelObject.ENEMY_MASK, 10, 1);
+			bolt.direction = 1;
+			World.Run(20);
+			bolt.Free();
+		}
+		Assert.Equal(10f, coyote.currentHealth);
+	}
+
+	[Fact]
 	public void A_modifier_counts_down_and_detaches_and_a_second_one_only_extends_it()
 	{
 		World.StartLevel("graveyard_1");
